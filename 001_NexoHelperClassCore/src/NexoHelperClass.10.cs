@@ -8,7 +8,6 @@ using InsERT.Mox.ObiektyBiznesowe;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.PolaWlasne2;
-using InsERT.Moria.Narzedzia.PolaWlasne2;
 using InsERT.Moria.Asortymenty;
 
 namespace NexoHelperClass.Core

@@ -1,8 +1,6 @@
-using InsERT.Moria.API;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.Sfera;
-using InsERT.Moria.Sfera.InformacjeUchwytu;
 using InsERT.Mox.DatabaseAccess;
 using InsERT.Mox.ObiektyBiznesowe;
 using System;

@@ -1,5 +1,4 @@
 using NexoHelperClass.Core;
-using InsERT.Moria.API;
 using InsERT.Moria.Sfera;
 
 using System;
@@ -8,7 +7,6 @@ using System.Linq;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.PolaWlasne2;
 using InsERT.Moria.Dokumenty.Logistyka;
-using InsERT.Moria.Narzedzia.PolaWlasne2;
 
 namespace NexoHelperClass.Core
 {

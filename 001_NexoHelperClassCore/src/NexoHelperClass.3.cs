@@ -1,17 +1,10 @@
-using InsERT.Moria.API;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.Narzedzia;
 using InsERT.Moria.Sfera;
-using InsERT.Moria.Serwis;
 using System;
 using System.Collections.Generic;
-using Sfera = InsERT.Moria.Sfera.Sfera;
-using InsERT.Moria.DaneDomyslne;
 using System.Linq;
-using InsERT.Mox.Core;
 using InsERT.Moria.PolaWlasne2;
-using InsERT.Moria.SferaPodstawoweTypy;
-using InsERT.Mox.EntityFrameworkSupport;
 
 namespace NexoHelperClass.Core
 {

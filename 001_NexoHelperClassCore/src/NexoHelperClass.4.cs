@@ -7,14 +7,8 @@ namespace NexoHelperClass.Core
     /// Every call goes through the single static Sfera handle, so it must be assigned before the
     /// first call.
     /// </summary>
-    public static class NexoHelperClass
+    public static partial class NexoHelperClass
     {
-        /// <summary>
-        /// Connection handle used for every lookup and save. When it is null, the first lookup
-        /// throws and the method returns false.
-        /// </summary>
-        public static InsERT.Moria.Sfera.Uchwyt Sfera { get; set; }
-
 
         /// <summary>
         /// Attaches the custom flag id_flagi to the document id_dokumentu of kind rodzaj_dokumentu

@@ -1,9 +1,7 @@
 using InsERT.Mox.ObiektyBiznesowe;
-using InsERT.Mox.Core;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.Sfera;
 using System.Linq;
-using InsERT.Moria.DaneDomyslne;
 using InsERT.Moria.Dokumenty.Logistyka;
 
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using InsERT.Mox.Modele.Dokumenty;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.Sfera;
@@ -9,12 +8,6 @@ namespace NexoHelperClass.Core
     public static partial class NexoHelperClass
     {
 
-        /// <summary>
-        /// Must be assigned before any method here is called; while it is null every call throws
-        /// inside the try, the exception is swallowed, and the method returns false or -1 with an
-        /// empty error.
-        /// </summary>
-        public static Uchwyt Sfera { get; set; }
       
         /// <summary>
         /// Zrealizuj dokument ZK na jeden z dostepynch typtów (paragon, faktura)
@@ -256,7 +249,7 @@ namespace NexoHelperClass.Core
                         {
                             using (var mm = Sfera.PodajObiektTypu<IPrzyjeciaZewnetrzne>().UtworzPrzyjecieZewnetrzneVAT())
                             {
-                                mm.WypelnijNaPodstawieZD(doc_zk.Pozycje, doc_zk, ParametryGrupowaniaDS.BezKonsolidacji);
+                                mm.WypelnijNaPodstawieZD(doc_zk.Pozycje, doc_zk, ParametryGrupowaniaPrzyjec.BezKonsolidacji);
                                 if (mm.Zapisz())
                                 {
                                     ret = true;
@@ -272,7 +265,7 @@ namespace NexoHelperClass.Core
                         {
                             using (var rw = Sfera.PodajObiektTypu<IRozchodyWewnetrzne>().Utworz())
                             {
-                                rw.WypelnijNaPodstawieZK(doc_zk.Pozycje, doc_zk, ParametryGrupowaniaDS.BezKonsolidacji);
+                                rw.WypelnijNaPodstawieZD(doc_zk.Pozycje, doc_zk, ParametryGrupowaniaDS.BezKonsolidacji);
                                 if (rw.Zapisz())
                                 {
                                     ret = true;

@@ -6,21 +6,12 @@ using InsERT;
 using InsERT.Moria.Sfera;
 using InsERT.Moria.Klienci;
 using InsERT.Moria.ModelDanych;
-using InsERT.Moria.Parametry;
-using InsERT.Moria.SerwisInsERTLink;
-using InsERT.Moria.Konfiguracja;
-using InsERT.Moria.GenerowanieDokumentow;
 using InsERT.Moria.Dokumenty.Logistyka;
-using InsERT.Moria.Banki;
 using InsERT.Moria.Dokumenty;
 using InsERT.Moria.Narzedzia;
 using InsERT.Mox.ObiektyBiznesowe;
-using InsERT.Moria.ProfilDokumentu.Logistyka;
 using InsERT.Mox.DatabaseAccess;
-using InsERT.Moria.Narzedzia.Klasy;
 using InsERT.Moria.Narzedzia.Prywatne;
-using InsERT.Moria.Archiwizacja;
-using InsERT.Moria.Handel;
 
 
 

@@ -306,7 +306,7 @@ namespace NexoHelperClass.Core
                                 using (var srv = Sfera.PodajObiektTypu<IPrzyjeciaZewnetrzne>().UtworzPrzyjecieZewnetrzneVAT())
                                 {
                                     // Realizuj dokument
-                                    srv.WypelnijNaPodstawieZD(zd.Pozycje, zd, ParametryGrupowaniaDS.BezKonsolidacji);
+                                    srv.WypelnijNaPodstawieZD(zd.Pozycje, zd, ParametryGrupowaniaPrzyjec.BezKonsolidacji);
                                     if (!srv.Zapisz())
                                     {
                                         srv.WypiszBledy();
@@ -325,7 +325,7 @@ namespace NexoHelperClass.Core
                                 using (var srv = Sfera.PodajObiektTypu<IRozchodyWewnetrzne>().Utworz())
                                 {
                                     // Realizuj dokument
-                                    srv.WypelnijNaPodstawieZK(zd.Pozycje, zd, ParametryGrupowaniaDS.BezKonsolidacji);
+                                    srv.WypelnijNaPodstawieZD(zd.Pozycje, zd, ParametryGrupowaniaDS.BezKonsolidacji);
                                     if (!srv.Zapisz())
                                     {
                                         srv.WypiszBledy();

@@ -1,5 +1,4 @@
 using InsERT.Moria.ModelDanych;
-using InsERT.Moria.Narzedzia.PolaWlasne2;
 using InsERT.Moria.PolaWlasne2;
 using InsERT.Moria.Sfera;
 using InsERT.Moria.Asortymenty;

@@ -9,10 +9,8 @@ using System.Data.Common;
 
 using InsERT;
 using InsERT.Mox;
-using InsERT.Moria.API;
 using InsERT.Moria.Narzedzia;
 using InsERT.Moria.Sfera;
-using InsERT.Mox.Komunikaty;
 using System.Runtime.CompilerServices;
 using NexoHelperClass.Core;
 

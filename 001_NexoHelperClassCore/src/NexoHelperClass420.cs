@@ -10,7 +10,6 @@ namespace NexoHelperClass.Core
     public static partial class NexoHelperClass
     {
         private static InsERT.Moria.ModelDanych.FormaPlatnosci formaPlatnosci;
-        public static InsERT.Moria.Sfera.Uchwyt Sfera { get; set; }
 
         public static String warningi_DodawaniaProduktow { get; private set; }
         public static String warningi_DodawaniaKontrahentow { get; private set; }
