@@ -31,6 +31,30 @@ namespace NexoHelperClass.Core
                 return false;
         }
 
+        /// <summary>
+        /// Tworzy zamówienie od klienta (ZK) dla kontrahenta o podanym ID i zapisuje je. Pozycje dodaje
+        /// potem Zamowienie_DodajPozycje. Zwraca ID zamówienia, -1 gdy nie ma kontrahenta lub zapis się nie udał.
+        /// </summary>
+        public static int Zamowienie_Utworz(int idKontrahenta)
+        {
+            Podmiot klient = Sfera.PodajObiektTypu<IPodmioty>().Dane.Wszystkie().Where(p => p.Id == idKontrahenta).FirstOrDefault();
+            if (klient == null)
+                return -1;
+            // A previous order stays as it was saved; the new one takes its place.
+            if (Zamowienie != null)
+                Zamowienie.Dispose();
+            Zamowienie = Sfera.PodajObiektTypu<IZamowieniaOdKlientow>().Utworz();
+            Zamowienie.Dane.Podmiot = klient;
+            if (!Zamowienie.Zapisz())
+            {
+                Zamowienie.WypiszBledy();
+                Zamowienie.Dispose();
+                Zamowienie = null;
+                return -1;
+            }
+            return Zamowienie.Dane.Id;
+        }
+
         public static void Zamowienie_DodajPozycje(int idAsortymentu, int ilosc, decimal cenaBruttoJm)
         {
             // The order must be created before lines are added. Otherwise this throws before

@@ -229,7 +229,7 @@ namespace NexoHelperClass.Core
 						if (!sukces)
 						{
 							List<Waluta> waluty = asoPW2Accessor.PobierzWartosciTypuSlownikSystemowyWalut(nazwa_pw).ToList();
-							Guid idWaluty = waluty.Where(x => x.Symbol.ToLower() == wartosc.ToLower() || x.Nazwa == wartosc.ToLower()).Select(x => x.Id).FirstOrDefault();
+							Guid idWaluty = waluty.Where(x => x.Symbol.ToLower() == wartosc.ToLower() || x.Nazwa.ToLower() == wartosc.ToLower()).Select(x => x.Id).FirstOrDefault();
 							asoPW2Accessor.UstawWartoscTypuSlownikSystemowyWalut(nazwa_pw, idWaluty);
 							sukces = true;
 						}
@@ -242,7 +242,7 @@ namespace NexoHelperClass.Core
 						if (!sukces)
 						{
 							List<RachunekBankowy> rachunki_bankowe = asoPW2Accessor.PobierzWartosciTypuSlownikSystemowyRachunkowBankowych(nazwa_pw).ToList();
-							int id_rachunku_bankowego = rachunki_bankowe.Where(x => x.Opis.ToLower() == wartosc.ToLower() && x.Nazwa == wartosc.ToLower()).Select(x => x.Id).FirstOrDefault();
+							int id_rachunku_bankowego = rachunki_bankowe.Where(x => x.Opis.ToLower() == wartosc.ToLower() || x.Nazwa.ToLower() == wartosc.ToLower()).Select(x => x.Id).FirstOrDefault();
 							asoPW2Accessor.UstawWartoscTypuSlownikSystemowyRachunkowBankowych(nazwa_pw, id_rachunku_bankowego);
 							sukces = true;
 						}
@@ -260,6 +260,7 @@ namespace NexoHelperClass.Core
 						List<ElementSlownikowegoZrodlaDanych<int>> typySlownikWlasny = asoPW2Accessor.PobierzWartosciTypuSlownikWlasny(nazwa_pw, true).ToList();
 						int Dodaj = typySlownikWlasny.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).FirstOrDefault();
 						asoPW2Accessor.UstawWartoscTypuSlownikWlasny(nazwa_pw, Dodaj);
+						sukces = true;
 					}
 					catch { }
 				}

@@ -155,10 +155,10 @@ namespace NexoHelperClass.Core
                         else if (rodzaj_dokumentu == TypDokumentuNexo.DokumentKPZ)
                         {
                             //dokument KPZ
-                            var doc_kpz = Sfera.PodajObiektTypu<InsERT.Moria.Dokumenty.Logistyka.IKorektyPrzychodowWewnetrznych>().Dane.Wszystkie().Where(x => x.Id == doc.Id).FirstOrDefault();
+                            var doc_kpz = Sfera.PodajObiektTypu<InsERT.Moria.Dokumenty.Logistyka.IKorektyPrzyjecZewnetrznych>().Dane.Wszystkie().Where(x => x.Id == doc.Id).FirstOrDefault();
                             if (doc_kpz != null)
                             {
-                                using (var lkpz = Sfera.PodajObiektTypu<InsERT.Moria.Dokumenty.Logistyka.IKorektyPrzychodowWewnetrznych>().Znajdz(doc_kpz))
+                                using (var lkpz = Sfera.PodajObiektTypu<InsERT.Moria.Dokumenty.Logistyka.IKorektyPrzyjecZewnetrznych>().Znajdz(doc_kpz))
                                 {
                                     if (!string.IsNullOrEmpty(opis)) flag.Opis = opis;
                                     lkpz.Dane.FlagaWlasna = flag;

@@ -151,7 +151,8 @@ namespace NexoHelperClass.Core
                                     // DodajPozycje creates a row for the code, and Add2 attaches
                                     // it to the split. The result is one row per entry in
                                     // kodyDostawy, in list order.
-                                    przyjecieBreakdown.Pozycje.Add2(przyjecieBreakdown.DodajPozycje(kodyDostawy[i]));
+                                    breakdownItem = przyjecieBreakdown.DodajPozycje(kodyDostawy[i]);
+                                    przyjecieBreakdown.Pozycje.Add2(breakdownItem);
                                     breakdownItem.Ilosc = decimal.One;
                                     breakdownItem.SpecyfikacjaZrodlowa.Ilosc = decimal.One;
                                 }
@@ -272,7 +273,8 @@ namespace NexoHelperClass.Core
                                 for (int i = 0; i < kodyDostawy.Count; i++)
                                 {
                                     // One row is added for each code, in list order.
-                                    dokumentZakupuBreakdown.Pozycje.Add2(dokumentZakupuBreakdown.DodajPozycje(kodyDostawy[i]));
+                                    breakdownItem = dokumentZakupuBreakdown.DodajPozycje(kodyDostawy[i]);
+                                    dokumentZakupuBreakdown.Pozycje.Add2(breakdownItem);
                                     breakdownItem.Ilosc = decimal.One;
                                     breakdownItem.SpecyfikacjaZrodlowa.Ilosc = decimal.One;
                                 }
@@ -384,7 +386,8 @@ namespace NexoHelperClass.Core
                                 for (int i = 0; i < kodyDostawy.Count; i++)
                                 {
                                     // One row is added for each code, in list order.
-                                    zamowienieBreakdown.Pozycje.Add2(zamowienieBreakdown.DodajPozycje(kodyDostawy[i]));
+                                    breakdownItem = zamowienieBreakdown.DodajPozycje(kodyDostawy[i]);
+                                    zamowienieBreakdown.Pozycje.Add2(breakdownItem);
                                     breakdownItem.Ilosc = decimal.One;
                                     breakdownItem.SpecyfikacjaZrodlowa.Ilosc = decimal.One;
                                 }

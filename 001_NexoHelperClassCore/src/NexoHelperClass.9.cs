@@ -164,7 +164,8 @@ namespace NexoHelperClass.Core
                                     // DodajPozycje builds a batch for the given delivery code and
                                     // Add2 attaches it to the split. This gives one new batch per
                                     // list entry, in list order.
-                                    rozbiciePozycjiPrzychodowe.Pozycje.Add2(rozbiciePozycjiPrzychodowe.DodajPozycje(kodyDostawy[i]));
+                                    pusta = rozbiciePozycjiPrzychodowe.DodajPozycje(kodyDostawy[i]);
+                                    rozbiciePozycjiPrzychodowe.Pozycje.Add2(pusta);
                                     pusta.Ilosc = 1;
                                     pusta.SpecyfikacjaZrodlowa.Ilosc = 1;
                                 }
@@ -224,7 +225,8 @@ namespace NexoHelperClass.Core
 
                                 for (int i = 0; i < kodyDostawy.Count; i++)
                                 {
-                                    rozbiciePozycjiPrzychodowe.Pozycje.Add2(rozbiciePozycjiPrzychodowe.DodajPozycje(kodyDostawy[i]));
+                                    pusta = rozbiciePozycjiPrzychodowe.DodajPozycje(kodyDostawy[i]);
+                                    rozbiciePozycjiPrzychodowe.Pozycje.Add2(pusta);
                                     pusta.Ilosc = 1;
                                     pusta.SpecyfikacjaZrodlowa.Ilosc = 1;
                                 }
@@ -346,7 +348,8 @@ namespace NexoHelperClass.Core
 
                                 for (int i = 0; i < kodyDostawy.Count; i++)
                                 {
-                                    rozbiciePozycjiPrzychodowe.Pozycje.Add2(rozbiciePozycjiPrzychodowe.DodajPozycje(kodyDostawy[i]));
+                                    pusta = rozbiciePozycjiPrzychodowe.DodajPozycje(kodyDostawy[i]);
+                                    rozbiciePozycjiPrzychodowe.Pozycje.Add2(pusta);
                                     pusta.Ilosc = 1;
                                     pusta.SpecyfikacjaZrodlowa.Ilosc = 1;
                                 }
@@ -461,7 +464,8 @@ namespace NexoHelperClass.Core
 
                                 for (int i = 0; i < kodyDostawy.Count; i++)
                                 {
-                                    rozbiciePozycjiPrzychodowe.Pozycje.Add2(rozbiciePozycjiPrzychodowe.DodajPozycje(kodyDostawy[i]));
+                                    pusta = rozbiciePozycjiPrzychodowe.DodajPozycje(kodyDostawy[i]);
+                                    rozbiciePozycjiPrzychodowe.Pozycje.Add2(pusta);
                                     pusta.Ilosc = 1;
                                     pusta.SpecyfikacjaZrodlowa.Ilosc = 1;
                                 }

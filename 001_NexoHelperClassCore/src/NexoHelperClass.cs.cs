@@ -43,12 +43,12 @@ namespace NexoHelperClass.Core
                 case 7: asortyment.Dane.PolaWlasne.PoleWlasne7 = wartosc; break;
                 case 8: asortyment.Dane.PolaWlasne.PoleWlasne8 = wartosc; break;
             }
-            // Save errors are appended to errory_DodawaniaKontrahentow, one block per failure. The
+            // Save errors are appended to errory_DodawaniaProduktow, one block per failure. The
             // object is disposed on both paths.
             if (!asortyment.Zapisz())
             {
                 asortyment.WypiszBledy();
-                errory_DodawaniaKontrahentow += Rozszerzenia.getBledy() + "\n";
+                errory_DodawaniaProduktow += Rozszerzenia.getBledy() + "\n";
                 asortyment.Dispose();
                 return -1;
             }

@@ -144,6 +144,7 @@ namespace NexoHelperClass.Core
                         }
                     }
                     PrzygotujPoUruchomieniu();
+                    bZalogowano = true;
                     return true;
                 }
                 catch (Exception ex)
@@ -430,7 +431,7 @@ namespace NexoHelperClass.Core
             if (!aso.Zapisz())
             {
                 aso.WypiszBledy();
-                errory_DodawaniaKontrahentow += Rozszerzenia.getBledy() + "\n";
+                errory_DodawaniaProduktow += Rozszerzenia.getBledy() + "\n";
                 aso.Dispose();
                 return -1;
             }
@@ -474,7 +475,7 @@ namespace NexoHelperClass.Core
             if (!aso.Zapisz())
             {
                 aso.WypiszBledy();
-                errory_DodawaniaKontrahentow += Rozszerzenia.getBledy() + "\n";
+                errory_DodawaniaProduktow += Rozszerzenia.getBledy() + "\n";
                 aso.Dispose();
                 return -1;
             }
