@@ -65,6 +65,13 @@ namespace NexoHelperClass.Core.Tests
             return id;
         }
 
+        /// <summary>An issue (WZ) realised by the library from a new customer order.</summary>
+        public static DokumentWZ WZ(Asortyment towar)
+        {
+            string error;
+            return (DokumentWZ)Dokument(NexoHelperClass.ZrealizujZKJako_RetID(ZK(towar), ZrealizujJako.WZ, out error));
+        }
+
         /// <summary>A supplier order into the warehouse: five of each product.</summary>
         public static DokumentZD ZD(Magazyn magazyn, params Asortyment[] towary)
         {
