@@ -125,7 +125,9 @@ namespace InsERT.Moria.Sfera
                         klasa = (typeof(Dokument).IsAssignableFrom(encja) ? typeof(InsERT.Moria.Dokumenty.Logistyka.DokumentBO<>) : typeof(ObiektBiznesowy<>)).MakeGenericType(encja);
                     }
                     else
-                        klasa = typeof(Uchwyt).Assembly.GetTypes().Single(t => t.IsClass && !t.IsAbstract && typ.IsAssignableFrom(t));
+                        klasa = typeof(Uchwyt).Assembly.GetTypes().SingleOrDefault(t => t.IsClass && !t.IsAbstract && typ.IsAssignableFrom(t));
+                    if (klasa == null)
+                        throw new NotSupportedException("Stand-in SDK nie ma klasy dla " + typ.FullName + ".");
                     implementacje[typ] = klasa;
                 }
                 return klasa;
