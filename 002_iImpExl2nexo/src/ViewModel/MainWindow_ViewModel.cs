@@ -484,7 +484,7 @@ namespace i_ImpExl2Nexo.ViewModel
                 var wersjaProgramu = Settings.Default.Wersja;
                 var Klient = Nexo.DajNazwe(Settings.Default.sSqlConn);
 
-                Licencja licencja = new Licencja(NIP, nazwaProgramu, wersjaProgramu);
+                Licencja licencja = new Licencja(NIP, Settings.Default.Nazwa, wersjaProgramu);
                 if (licencja.WczytajDaneLicencjiDB(Settings.Default.sSqlConn, true))
                 {
                     string tryb = licencja.CzyDemo ? "Demo" : "Pełna";
@@ -586,19 +586,19 @@ namespace i_ImpExl2Nexo.ViewModel
 
                         // A value that itself contains '=' is cut at that character.
                         var podzielony = sConStr.Split(';');
-                        if (podzielony[0].Split('=')[1].ToLower() == "true") //Windows
+                        if (podzielony[0].Split('=')[1].ToLower() == "true") //SQL
                         {
-                            var prefix = podzielony[1].Split('=');
+                            var serwer = podzielony[1].Split('=');
                             var user = podzielony[2].Split('=');
                             var password = podzielony[3].Split('=');
                             var nazwaBazy = podzielony[4].Split('=');
 
-                            NexoHelperClass.Core.NexoHelperClass.UruchomSfere(nazwaBazy[1], password[1], false, prefix[1], user[1]);
+                            NexoHelperClass.Core.NexoHelperClass.UruchomSfere(serwer[1], nazwaBazy[1], false, user[1], password[1]);
                         }
-                        else //SQL
+                        else //Windows
                         {
-                            var sql = podzielony[2].Split('=');
-                            NexoHelperClass.Core.NexoHelperClass.UruchomSfere(podzielony[3].Split('=')[1], sql[1], true, "", "");
+                            var nazwaBazy = podzielony[4].Split('=');
+                            NexoHelperClass.Core.NexoHelperClass.UruchomSfere(podzielony[1].Split('=')[1], nazwaBazy[1], true, "", "");
                         }
                         // Clearing the flag stops the first animation before the login animation
                         // starts.
@@ -618,7 +618,7 @@ namespace i_ImpExl2Nexo.ViewModel
                             // ms lets it exit before the final text is written; otherwise the loop
                             // could overwrite it.
                             Thread.Sleep(1000);
-                            lblStatus = $"Połączono do bazy: {podzielony[2].Split('=')[1]} | Zalogowano użytkownika: {zalogowanyUserID[1]}";
+                            lblStatus = $"Połączono do bazy: {podzielony[4].Split('=')[1]} | Zalogowano użytkownika: {zalogowanyUserID[1]}";
                             return true;
                         }
                     }
