@@ -1,4 +1,3 @@
-using InsERT.Mox.ObiektyBiznesowe;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.Rozrachunki;
 using InsERT.Moria.Sfera;

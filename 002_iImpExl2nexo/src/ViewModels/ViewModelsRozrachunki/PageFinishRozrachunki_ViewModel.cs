@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -12,7 +11,6 @@ using DlaNexo_WPF.ViewModels.Commands;
 using i_ImpExl2nexo.Models;
 using i_ImpExl2nexo.Models.ModelsRozrachunki;
 using i_ImpExl2nexo.Views;
-using NexoHelperClass.Core;
 using Telerik.Windows.Controls;
 
 namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki

@@ -1,9 +1,4 @@
-using i_ImpExl2nexo.Controllers;
-using Microsoft.Win32;
-using System.Windows;
-using i_ImpExl2nexo.ViewModels;
 using Telerik.Windows.Controls;
-using System.Windows.Controls;
 using i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki;
 
 namespace i_ImpExl2nexo.Views.ViewsRozrachunki

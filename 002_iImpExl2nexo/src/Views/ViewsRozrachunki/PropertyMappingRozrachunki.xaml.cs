@@ -1,10 +1,4 @@
-using i_ImpExl2nexo.Controllers;
-using Microsoft.Win32;
-using System;
-using System.Windows;
-using i_ImpExl2nexo.ViewModels;
 using Telerik.Windows.Controls;
-using System.Windows.Controls;
 using i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki;
 using i_ImpExl2nexo.Models.ModelsRozrachunki;
 

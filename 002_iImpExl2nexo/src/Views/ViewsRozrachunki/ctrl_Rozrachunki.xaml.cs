@@ -1,8 +1,3 @@
-using i_ImpExl2nexo.Controllers;
-using Microsoft.Win32;
-using System.Windows;
-using i_ImpExl2nexo.ViewModels;
-using Telerik.Windows.Controls;
 using i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki;
 using System.Windows.Controls;
 
