@@ -286,9 +286,64 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
             catch
             { }
         }
+        /// <summary>
+        /// Same gates as Wybierz_Plik. The profile is read for the chosen file's name and opens the
+        /// mapping dialog as EdytujMapowanie_Click does.
+        /// </summary>
         private void WczytajProfil_Click(object obj)
         {
+            try
+            {
+                if (Properties.Settings.Default.AktywnaLicencja)
+                {
+                    if (NexoHelperClass.Core.NexoHelperClass.CzySferaUruchomiona())
+                    {
+                        string stSciezkaPliku = WybierzSciezkePliku();
+                        if (!String.IsNullOrEmpty(stSciezkaPliku))
+                        {
+                            // Profiles are stored as "RP-" and the file's name, e.g.
+                            // "RP-rozrachunki.xlsx".
+                            string json = PobierzProfil("RP-" + Path.GetFileName(stSciezkaPliku));
+                            if (String.IsNullOrEmpty(json))
+                            {
+                                MessageBox.Show("Brak zapisanego profilu dla pliku " + Path.GetFileName(stSciezkaPliku), "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
+                                return;
+                            }
+                            ProfilClassRozrachunki profil = Profil(json);
+                            // The dialog reads the columns from the chosen file, not from the path
+                            // saved with the profile.
+                            profil.Parametry.SciezkaDoPliku = stSciezkaPliku;
+                            PropertyMappingRozrachunki pm = new PropertyMappingRozrachunki(profil);
 
+                            pm.Owner = (ContentControl)System.Windows.Application.Current.MainWindow;
+                            pm.ShowDialog();
+                            if (pm.DialogResult.HasValue)
+                            {
+                                if (pm.DialogResult.Value)
+                                {
+                                    SciezkaDoPliku = stSciezkaPliku;
+                                    PM = pm;
+                                    Visibility1 = Visibility.Visible;
+                                    MappingColumns = pm.PropertyMap;
+                                    WyciaganieDanychWgMapingu();
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        MessageBox.Show("Brak połączenia se sferą nexo", "Sfera nexo", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    }
+                }
+                else
+                {
+                    MessageBox.Show("Brak aktywnej licencji !", "Licencja", MessageBoxButton.OK, MessageBoxImage.Warning);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd wczytywania profilu:\n\n" + ex.Message, "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
         private void EdytujMapowanie_Click(object obj)
         {
@@ -354,8 +409,27 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
                 System.Diagnostics.Process.Start("https://www.microsoft.com/en-us/download/details.aspx?id=13255");
             }
         }
+        /// <summary>
+        /// Saves the accepted mapping with its parameters, built as EdytujMapowanie_Click builds
+        /// them, as JSON in the nexo database under "RP-" and the file's name.
+        /// </summary>
         private void ZapiszProfil_Click(object obj)
         {
+            try
+            {
+                if (MappingColumns != null)
+                {
+                    ProfilClassRozrachunki profil = new ProfilClassRozrachunki();
+                    profil.UstawieniaMapowania = MappingColumns;
+                    profil.Parametry = PropertyMappingRozrachunki.Parametry;
+                    i_ImpExl2Nexo.Pomocne.Pomocne.ZapiszProfil("RP-" + Path.GetFileName(SciezkaDoPliku), JsonConvert.SerializeObject(profil));
+                    MessageBox.Show("Zapisano profil dla pliku " + Path.GetFileName(SciezkaDoPliku), "Profil", MessageBoxButton.OK, MessageBoxImage.Information);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd zapisu profilu:\n\n" + ex.Message, "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
         /// <summary>
         /// Funkcja otwiera okienko z dialogiem wyboru
@@ -403,6 +477,8 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
                 {
                     Properties.Settings.Default.sSqlConn.Close();
                 }
+                // ExecuteReader needs an open connection; it is closed again below.
+                Properties.Settings.Default.sSqlConn.Open();
                 using (SqlCommand sprCmd = new SqlCommand())
                 {
                     sprCmd.CommandType = System.Data.CommandType.StoredProcedure;
@@ -541,10 +617,11 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
             {
 
                 TrwaWczytywanie = true;
-                // The counters are static and are read for the summary, so they are reset before
-                // every run.
+                // The counters and the row number linia are static and are read for the summary
+                // and the log, so they are reset before every run.
                 OperacjeNexoRozrachunki.iIlePominieto = 0;
                 OperacjeNexoRozrachunki.iIleWczytano = 0;
+                OperacjeNexoRozrachunki.linia = 1;
                 logi = new List<string>();
 
                 BinClass _bin = new BinClass();
@@ -553,9 +630,9 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
                 List<string> lstParametry = _bin.DajWartosciObiektuJakoListaString(MappingColumns);
                 ValueProgressBar = 0;
                 Visibility2 = Visibility.Visible;
-                // Demo mode always processes 5 rows; otherwise all rows are processed. E.g. with
-                // 120 rows, 5 in demo and 120 otherwise.
-                int maxRows = Properties.Settings.Default.CzyDemo ? 5 : dt.Rows.Count;
+                // Demo mode processes at most 5 rows; otherwise all rows are processed. E.g. with
+                // 120 rows, 5 in demo and 120 otherwise; with 3 rows, 3 in both.
+                int maxRows = Properties.Settings.Default.CzyDemo ? Math.Min(5, dt.Rows.Count) : dt.Rows.Count;
                 if (Properties.Settings.Default.CzyDemo)
                 {
                     System.Windows.MessageBox.Show("Wersja demo ograniczona do 5 wierszy", "Licencja demo", MessageBoxButton.OK, MessageBoxImage.Warning);
