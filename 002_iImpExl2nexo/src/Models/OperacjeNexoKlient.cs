@@ -1,6 +1,4 @@
 using DlaNexo_WPF;
-using InsERT.Moria.API;
-using InsERT.Moria.Narzedzia.PolaWlasne2;
 using InsERT.Moria.Klienci;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.PolaWlasne2;

@@ -1,6 +1,6 @@
 using DlaNexo_WPF.ViewModels.Commands;
 using i_ImpExl2nexo.Models;
-using i_ImpExl2nexo.Pomocne;
+using Pomocne;
 using i_ImpExl2nexo.Views;
 using System;
 using System.Collections.Generic;

@@ -1,10 +1,7 @@
 using i_ImpExl2nexo.Models;
 using i_ImpExl2nexo.Views;
-using InsERT.Moria.Abstrakcje;
 using InsERT.Moria.ModelDanych;
-using InsERT.Moria.Serwisy;
 using InsERT.Mox.ObiektyBiznesowe;
-using InsERT.Mox.Sfera;
 using NexoHelperClass.Core;
 using System;
 using System.Collections.Generic;
