@@ -9,7 +9,6 @@ using NexoHelperClass.Core;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using System.Data.SqlClient;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -110,7 +109,7 @@ namespace i_ImpExl2nexo.Models
                         var kontrahenci = NexoHelperClass.Core.NexoHelperClass.Kontrahent_Szukaj(sWyszukujPo, NexoRozpoznajKontrahentaPo.NIP);
                         if (kontrahenci != null)
                         {
-                            bWynik = true;
+                            czyIstnieje = true;
                         }
                     }
                     catch { }
@@ -148,43 +147,9 @@ namespace i_ImpExl2nexo.Models
                         {
                             try
                             {
-                                string sSymbolNexo = "";
-                                // Single quotes are doubled, the T-SQL escape for a quote inside a
-                                // string literal, before the value is formatted into the query
-                                // text.
-                                string sSqlSymbol = string.Format(i_ImpExl2Nexo.Properties.Resources._WyszukujPoKodzieKreskowym_, sWyszukujPo.Replace("'", "''"));
-
-                                if (i_ImpExl2Nexo.Properties.Settings.Default.sSqlConn.State == ConnectionState.Open)
-                                {
-                                    i_ImpExl2Nexo.Properties.Settings.Default.sSqlConn.Close();
-                                }
-                                using (var objComm = new SqlCommand())
-                                {
-                                    objComm.CommandType = CommandType.Text;
-                                    objComm.Connection = i_ImpExl2Nexo.Properties.Settings.Default.sSqlConn;
-                                    objComm.CommandText = sSqlSymbol;
-                                    using (var objReader = objComm.ExecuteReader())
-                                    {
-                                        if (objReader.HasRows)
-                                        {
-                                            if (objReader.Read())
-                                            {
-                                                sSymbolNexo = objReader["Symbol"].ToString();
-                                            }
-                                        }
-                                    }
-                                }
-                                if (i_ImpExl2Nexo.Properties.Settings.Default.sSqlConn.State == ConnectionState.Open)
-                                {
-                                    i_ImpExl2Nexo.Properties.Settings.Default.sSqlConn.Close();
-                                }
-                                // Only the Symbol of the first returned row is used to load the
-                                // record. An empty result leaves podmiot as it was.
-                                if (!string.IsNullOrEmpty(sSymbolNexo))
-                                {
-                                    podmiot = p.Znajdz(sSymbolNexo);
-                                    sWynik = string.Format("linia: {0} {1} {2} - ", linia, "Aktualizowanie", sWyszukujPo);
-                                }
+                                // The record is the client the NIP existence check above found.
+                                podmiot = p.Znajdz(NexoHelperClass.Core.NexoHelperClass.Kontrahent_Szukaj(sWyszukujPo, NexoRozpoznajKontrahentaPo.NIP));
+                                sWynik = string.Format("linia: {0} {1} {2} - ", linia, "Aktualizowanie", sWyszukujPo);
                             }
                             catch { }
                         }
@@ -872,11 +837,12 @@ namespace i_ImpExl2nexo.Models
                                         string tmp = "|";
                                         bool flaga = false;
                                         try { nazwaPolaWlasnego = infoPolaWlasne[i].Nazwa; } catch { }
-                                        // The value column is the field name plus "_Wartosc". A
+                                        // The value column is the field name with spaces as "_"
+                                        // (the custom-field dialog's key) plus "_Wartosc". A
                                         // missing column throws, flaga stays false, and the field
                                         // is left untouched. An existing but empty cell is still
                                         // passed on as an empty value.
-                                        try { string nazwaPola = nazwaPolaWlasnego + "_Wartosc"; tmp = tmp + dr[nazwaPola].ToString(); flaga = true; } catch { }
+                                        try { string nazwaPola = nazwaPolaWlasnego.Replace(" ", "_") + "_Wartosc"; tmp = tmp + dr[nazwaPola].ToString(); flaga = true; } catch { }
                                         if (flaga == true)
                                         {
                                             // Each mapped field is carried as "name|value" and

@@ -120,8 +120,8 @@ namespace i_ImpExl2nexo.ViewModels
         /// </summary>
         public bool Pomijaj
         {
-            // Pomijaj raises no change notification. FinishAction passes the current value to
-            // every row it saves, and the constructor sets it to true.
+            // Pomijaj raises no change notification. FinishAction passes its negation (update
+            // existing) to every row it saves, and the constructor sets it to true.
             get { return ((Func<bool>)(() => { return _pomijaj; }))(); }
             set
             {
@@ -519,9 +519,9 @@ namespace i_ImpExl2nexo.ViewModels
                 // the value is not a number, the catch below returns an empty string.
                 int iduser= Convert.ToInt32(Szyfrowanie.Deszyfrujv2(i_ImpExl2Nexo.Properties.Settings.Default.sUser).Split('|')[0]);
 
-                if (Settings.Default.sSqlConn.State == ConnectionState.Open)
+                if (Settings.Default.sSqlConn.State != ConnectionState.Open)
                 {
-                    Settings.Default.sSqlConn.Close();
+                    Settings.Default.sSqlConn.Open();
                 }
                 using (SqlCommand cmd = new SqlCommand())
                 {
@@ -780,9 +780,9 @@ namespace i_ImpExl2nexo.ViewModels
                 ValueProgressBar = 0;
                 Visibility2 = Visibility.Visible;
 
-                // Demo mode limits the run to 5 rows whatever the sheet contains; otherwise every
-                // row of the table is processed.
-                int cc = (Settings.Default.CzyDemo) ? 5 : dt.Rows.Count;
+                // Demo mode limits the run to at most 5 rows; otherwise every row of the table is
+                // processed.
+                int cc = (Settings.Default.CzyDemo) ? Math.Min(5, dt.Rows.Count) : dt.Rows.Count;
 
                 if (Settings.Default.CzyDemo)
                 {
@@ -801,7 +801,7 @@ namespace i_ImpExl2nexo.ViewModels
                         // saved. For example, with two rows done out of 10 it reads "Wczytywanie 3
                         // z 10".
                         StatusProgressBar = "Wczytywanie " + (ValueProgressBar + 1) + " z " + MaxProgressBar;
-                        OperacjeNexoKlient.ZapiszKartoteke(dt.Rows[i], Pomijaj, out logStr);
+                        OperacjeNexoKlient.ZapiszKartoteke(dt.Rows[i], !Pomijaj, out logStr);
                         ValueProgressBar++;
                         // Only rows that return without an exception add a log entry.
                         logi.Add(logStr);
