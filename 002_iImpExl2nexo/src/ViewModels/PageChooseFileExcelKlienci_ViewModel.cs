@@ -362,6 +362,52 @@ namespace i_ImpExl2nexo.ViewModels
         /// <param name="obj"></param>
         void WczytajProfil_Click(object obj)
         {
+            try
+            {
+                if (!Settings.Default.AktywnaLicencja)
+                {
+                    MessageBox.Show("Brak aktywnej licencji !", "Licencja", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                }
+                else if (!CzySferaUruchomiona())
+                {
+                    MessageBox.Show("Brak połączenia se sferą nexo", "Sfera nexo", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                }
+                else
+                {
+                    string sciezka = WybierzSciezkePliku();
+                    if (!string.IsNullOrEmpty(sciezka))
+                    {
+                        // Profil zapisany pod nazwą pliku przez ZapiszProfil_Click
+                        string json = PobierzProfil("P-" + Path.GetFileName(sciezka), "K");
+                        if (string.IsNullOrEmpty(json))
+                        {
+                            MessageBox.Show("Brak zapisanego profilu dla pliku " + Path.GetFileName(sciezka), "Profil", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        }
+                        else
+                        {
+                            var profil = Profil(json);
+                            // Kolumny czytane są z wybranego pliku, a pola własne z profilu
+                            profil.Parametry.SciezkaDoPliku = sciezka;
+                            PageSelectPropertyKlient_ViewModel.SlownikPW = profil.SlownikPW;
+                            PropertyMappingKlient pmi = new PropertyMappingKlient(profil);
+                            pmi.Owner = (Application.Current.MainWindow);
+                            pmi.ShowDialog();
+                            if (pmi.DialogResult == true)
+                            {
+                                SciezkaDoPliku = sciezka;
+                                PM = pmi;
+                                Visibility1 = Visibility.Visible;
+                                MappingColumns = pmi.PropertyMap;
+                                WyciaganieDanychWgMapingu();
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd wczytywania profilu:\n\n" + ex.Message, "Profil", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            }
         }
         /// <summary>
         /// Otwiera okno mapowania w trybie edycji
@@ -449,7 +495,23 @@ namespace i_ImpExl2nexo.ViewModels
         /// <param name="obj"></param>
         void ZapiszProfil_Click(object obj)
         {
-
+            try
+            {
+                if (MappingColumns != null)
+                {
+                    var profil = new ProfilClassKlient { UstawieniaMapowania = MappingColumns, Parametry = PropertyMappingKlient.Parametry, SlownikPW = PageSelectPropertyKlient_ViewModel.SlownikPW };
+                    i_ImpExl2Nexo.Pomocne.Pomocne.ZapiszProfil("KP-" + Path.GetFileName(SciezkaDoPliku), JsonConvert.SerializeObject(profil));
+                    MessageBox.Show("Zapisano profil mapowania pliku " + Path.GetFileName(SciezkaDoPliku), "Profil", MessageBoxButton.OK, MessageBoxImage.Information);
+                }
+                else
+                {
+                    MessageBox.Show("Brak mapowania do zapisania", "Profil", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd zapisu profilu:\n\n" + ex.Message, "Profil", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            }
         }
         #endregion
 
