@@ -64,20 +64,3 @@ namespace InsERT.Moria.Rozrachunki
         }
     }
 }
-
-namespace InsERT.Moria.Waluty
-{
-    public partial interface IWaluty
-    {
-        /// <summary>The currency with this symbol, or null.</summary>
-        IObiektBiznesowy<Waluta> Znajdz(string symbol);
-    }
-
-    internal partial class WalutyMenedzer
-    {
-        public IObiektBiznesowy<Waluta> Znajdz(string symbol)
-        {
-            return Znajdz(Dane.Wszystkie().FirstOrDefault(w => w.Symbol == symbol));
-        }
-    }
-}

@@ -91,10 +91,17 @@ namespace InsERT.Moria.Waluty
     public partial interface IWaluty
     {
         IObiektBiznesowy<Waluta> Utworz();
+        /// <summary>The currency with this symbol, or null.</summary>
+        IObiektBiznesowy<Waluta> Znajdz(string symbol);
     }
 
     internal partial class WalutyMenedzer : Menedzer<Waluta, IObiektBiznesowy<Waluta>>, IWaluty
     {
         public WalutyMenedzer(Uchwyt uchwyt) : base(uchwyt) { }
+
+        public IObiektBiznesowy<Waluta> Znajdz(string symbol)
+        {
+            return Znajdz(Dane.Wszystkie().FirstOrDefault(w => w.Symbol == symbol));
+        }
     }
 }

@@ -120,8 +120,8 @@ namespace i_ImpExl2nexo.ViewModels
         /// </summary>
         public bool Pomijaj
         {
-            // Pomijaj raises no change notification. FinishAction passes the current value to
-            // every row it saves, and the constructor sets it to true.
+            // Pomijaj raises no change notification. FinishAction passes its negation (update
+            // existing) to every row it saves, and the constructor sets it to true.
             get { return ((Func<bool>)(() => { return _pomijaj; }))(); }
             set
             {
@@ -362,6 +362,52 @@ namespace i_ImpExl2nexo.ViewModels
         /// <param name="obj"></param>
         void WczytajProfil_Click(object obj)
         {
+            try
+            {
+                if (!Settings.Default.AktywnaLicencja)
+                {
+                    MessageBox.Show("Brak aktywnej licencji !", "Licencja", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                }
+                else if (!CzySferaUruchomiona())
+                {
+                    MessageBox.Show("Brak połączenia se sferą nexo", "Sfera nexo", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                }
+                else
+                {
+                    string sciezka = WybierzSciezkePliku();
+                    if (!string.IsNullOrEmpty(sciezka))
+                    {
+                        // Profil zapisany pod nazwą pliku przez ZapiszProfil_Click
+                        string json = PobierzProfil("P-" + Path.GetFileName(sciezka), "K");
+                        if (string.IsNullOrEmpty(json))
+                        {
+                            MessageBox.Show("Brak zapisanego profilu dla pliku " + Path.GetFileName(sciezka), "Profil", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        }
+                        else
+                        {
+                            var profil = Profil(json);
+                            // Kolumny czytane są z wybranego pliku, a pola własne z profilu
+                            profil.Parametry.SciezkaDoPliku = sciezka;
+                            PageSelectPropertyKlient_ViewModel.SlownikPW = profil.SlownikPW;
+                            PropertyMappingKlient pmi = new PropertyMappingKlient(profil);
+                            pmi.Owner = (Application.Current.MainWindow);
+                            pmi.ShowDialog();
+                            if (pmi.DialogResult == true)
+                            {
+                                SciezkaDoPliku = sciezka;
+                                PM = pmi;
+                                Visibility1 = Visibility.Visible;
+                                MappingColumns = pmi.PropertyMap;
+                                WyciaganieDanychWgMapingu();
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd wczytywania profilu:\n\n" + ex.Message, "Profil", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            }
         }
         /// <summary>
         /// Otwiera okno mapowania w trybie edycji
@@ -449,7 +495,23 @@ namespace i_ImpExl2nexo.ViewModels
         /// <param name="obj"></param>
         void ZapiszProfil_Click(object obj)
         {
-
+            try
+            {
+                if (MappingColumns != null)
+                {
+                    var profil = new ProfilClassKlient { UstawieniaMapowania = MappingColumns, Parametry = PropertyMappingKlient.Parametry, SlownikPW = PageSelectPropertyKlient_ViewModel.SlownikPW };
+                    i_ImpExl2Nexo.Pomocne.Pomocne.ZapiszProfil("KP-" + Path.GetFileName(SciezkaDoPliku), JsonConvert.SerializeObject(profil));
+                    MessageBox.Show("Zapisano profil mapowania pliku " + Path.GetFileName(SciezkaDoPliku), "Profil", MessageBoxButton.OK, MessageBoxImage.Information);
+                }
+                else
+                {
+                    MessageBox.Show("Brak mapowania do zapisania", "Profil", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd zapisu profilu:\n\n" + ex.Message, "Profil", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            }
         }
         #endregion
 
@@ -519,9 +581,9 @@ namespace i_ImpExl2nexo.ViewModels
                 // the value is not a number, the catch below returns an empty string.
                 int iduser= Convert.ToInt32(Szyfrowanie.Deszyfrujv2(i_ImpExl2Nexo.Properties.Settings.Default.sUser).Split('|')[0]);
 
-                if (Settings.Default.sSqlConn.State == ConnectionState.Open)
+                if (Settings.Default.sSqlConn.State != ConnectionState.Open)
                 {
-                    Settings.Default.sSqlConn.Close();
+                    Settings.Default.sSqlConn.Open();
                 }
                 using (SqlCommand cmd = new SqlCommand())
                 {
@@ -780,9 +842,9 @@ namespace i_ImpExl2nexo.ViewModels
                 ValueProgressBar = 0;
                 Visibility2 = Visibility.Visible;
 
-                // Demo mode limits the run to 5 rows whatever the sheet contains; otherwise every
-                // row of the table is processed.
-                int cc = (Settings.Default.CzyDemo) ? 5 : dt.Rows.Count;
+                // Demo mode limits the run to at most 5 rows; otherwise every row of the table is
+                // processed.
+                int cc = (Settings.Default.CzyDemo) ? Math.Min(5, dt.Rows.Count) : dt.Rows.Count;
 
                 if (Settings.Default.CzyDemo)
                 {
@@ -801,7 +863,7 @@ namespace i_ImpExl2nexo.ViewModels
                         // saved. For example, with two rows done out of 10 it reads "Wczytywanie 3
                         // z 10".
                         StatusProgressBar = "Wczytywanie " + (ValueProgressBar + 1) + " z " + MaxProgressBar;
-                        OperacjeNexoKlient.ZapiszKartoteke(dt.Rows[i], Pomijaj, out logStr);
+                        OperacjeNexoKlient.ZapiszKartoteke(dt.Rows[i], !Pomijaj, out logStr);
                         ValueProgressBar++;
                         // Only rows that return without an exception add a log entry.
                         logi.Add(logStr);
