@@ -447,7 +447,7 @@ namespace InsERT.Moria.Dokumenty.Logistyka
             zakonczone = true;
             Pozycja.Dostawy.Clear();
             foreach (var w in Wiersze.Where(w => w.Ilosc > 0))
-                Pozycja.Dostawy.Add(new DostawaPozycji { KodDostawy = w.KodDostawy, Ilosc = w.Ilosc });
+                Pozycja.Dostawy.Add(new DostawaPozycji { KodDostawy = w.KodDostawy, Ilosc = w.Ilosc, TerminWaznosci = w.TerminWaznosci, OpisDostawy = w.OpisDostawy });
             Pozycja.Ilosc = Pozycja.Dostawy.Sum(d => d.Ilosc);
             dokument.WymagaPrzeliczenia = true;
         }
@@ -479,7 +479,7 @@ namespace InsERT.Moria.Dokumenty.Logistyka
             var dostawy = pozycja.Dostawy.Count > 0 ? pozycja.Dostawy.ToList() : new List<DostawaPozycji> { new DostawaPozycji { Ilosc = pozycja.Ilosc } };
             foreach (var d in dostawy)
             {
-                var wiersz = new PozycjaRozbicia { KodDostawy = d.KodDostawy, Ilosc = d.Ilosc };
+                var wiersz = new PozycjaRozbicia { KodDostawy = d.KodDostawy, Ilosc = d.Ilosc, TerminWaznosci = d.TerminWaznosci, OpisDostawy = d.OpisDostawy, RozbiciePozycji = this };
                 wiersz.SpecyfikacjaZrodlowa.Ilosc = d.Ilosc;
                 Pozycje.Add(wiersz);
             }
@@ -491,7 +491,7 @@ namespace InsERT.Moria.Dokumenty.Logistyka
         /// <summary>A new row for the delivery code; Pozycje.Add2 attaches it.</summary>
         public IPozycjaRozbiciaPrzyjeciowa DodajPozycje(string kodDostawy)
         {
-            return new PozycjaRozbicia { KodDostawy = kodDostawy };
+            return new PozycjaRozbicia { KodDostawy = kodDostawy, RozbiciePozycji = this };
         }
 
         public void UsunPozycje(IPozycjaRozbiciaPrzyjeciowa pozycja)

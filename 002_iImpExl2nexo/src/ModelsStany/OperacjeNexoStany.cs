@@ -1,12 +1,5 @@
-using InsERT.Mox.BibliotekaProcesow;
 using InsERT.Mox.ObiektyBiznesowe;
-using InsERT.Moria.API;
 using InsERT.Moria.Asortymenty;
-using InsERT.Moria.BibliotekaProcesow.Foldery;
-using InsERT.Moria.BibliotekaProcesow.StatusyDokumentow;
-using InsERT.Moria.BibliotekaProcesow.Szablony;
-using InsERT.Moria.BibliotekaProcesow.Wstawki;
-using InsERT.Moria.BibliotekaProcesow.Wstawki.Konfiguracje.Struktury;
 using InsERT.Moria.Dokumenty.Logistyka;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.ModelOrganizacyjny;
@@ -17,9 +10,7 @@ using i_ImpExl2nexo.ViewModelsStany;
 using i_ImpExl2nexo.ViewsStany;
 using System.Data;
 using System.Linq;
-using i_ImpExl2nexo.Core;
-using i_ImpExl2Nexo.NexoStandard;
-using InsERT.Moria.BibliotekaProcesow;
+using NexoHelperClass.Core;
 using DokumentPW = i_ImpExl2nexo.ViewModelsStany.DokumentPW;
 
 namespace i_ImpExl2nexo.ModelsStany

@@ -1,4 +1,3 @@
-using i_ImpExl2nexo.Core;
 using InsERT.Moria.ModelDanych;
 using System.Windows;
 

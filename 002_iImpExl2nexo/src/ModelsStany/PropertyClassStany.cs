@@ -3,11 +3,8 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Windows.Controls;
 using i_ImpExl2nexo.ViewModelsStany;
-using i_ImpExl2nexo.DataSet;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.Sfera;
-using InsERT.Moria.API;
-using i_ImpExl2nexo.NexoStandard;
 using NexoHelperClass.Core;
 
 namespace i_ImpExl2nexo.ModelsStany

@@ -1,7 +1,5 @@
-using i_ImpExl2nexo.Controllers;
 using Microsoft.Win32;
 using System.Windows;
-using i_ImpExl2nexo.ViewModels;
 using Telerik.Windows.Controls;
 using i_ImpExl2nexo.ViewModelsStany;
 using System.Windows.Controls;
