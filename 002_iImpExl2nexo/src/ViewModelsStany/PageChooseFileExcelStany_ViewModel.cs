@@ -350,9 +350,60 @@ namespace i_ImpExl2nexo.ViewModelsStany
 
             }
         }
+        /// <summary>
+        /// Te same warunki co Wybierz_Plik; profil zapisany dla nazwy wybranego pliku otwiera okno mapowania
+        /// jak EdytujMapowanie, a po akceptacji wczytuje dane z tego pliku.
+        /// </summary>
         private void WczytajProfil_Click(object obj)
         {
-
+            try
+            {
+                if (Properties.Settings.Default.AktywnaLicencja)
+                {
+                    if (NexoHelperClass.Core.NexoHelperClass.CzySferaUruchomiona())
+                    {
+                        string sciezka = WybierzSciezkePliku();
+                        if (!string.IsNullOrEmpty(sciezka))
+                        {
+                            string json = PobierzProfil("SP-" + Path.GetFileName(sciezka));
+                            if (string.IsNullOrEmpty(json))
+                            {
+                                MessageBox.Show($"Brak zapisanego profilu dla pliku {Path.GetFileName(sciezka)}", "Profil", MessageBoxButton.OK, MessageBoxImage.Information);
+                                return;
+                            }
+                            ProfilClassStany profil = Profil(json);
+                            // Okno mapowania czyta kolumny arkusza z pliku wskazanego w parametrach profilu.
+                            profil.Parametry.SciezkaDoPliku = sciezka;
+                            PropertyMappingStany pm = new PropertyMappingStany(profil);
+                            pm.Owner = (ContentControl)Application.Current.MainWindow;
+                            pm.ShowDialog();
+                            if (pm.DialogResult != null)
+                            {
+                                if ((bool)pm.DialogResult)
+                                {
+                                    SciezkaDoPliku = sciezka;
+                                    PM = pm;
+                                    Visibility1 = Visibility.Visible;
+                                    MappingColumns = pm.PropertyMap;
+                                    WyciaganieDanychWgMapingu();
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        MessageBox.Show("Brak połączenia se sferą nexo", "Sfera nexo", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    }
+                }
+                else
+                {
+                    MessageBox.Show("Brak aktywnej licencji !", "Licencja", MessageBoxButton.OK, MessageBoxImage.Warning);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show($"Błąd wczytania profilu:\n\n{ex.Message}", "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
         /// <summary>
         /// Reopens the mapping dialog seeded with the current mapping and the static Parametry. On
@@ -423,8 +474,27 @@ namespace i_ImpExl2nexo.ViewModelsStany
             }
         }
 
+        /// <summary>
+        /// Zapisuje w bazie nexo przyjęte mapowanie z parametrami jako profil "SP-" + nazwa pliku Excel.
+        /// </summary>
         private void ZapiszProfil_Click(object obj)
         {
+            try
+            {
+                if (MappingColumns != null)
+                {
+                    ProfilClassStany profil = new ProfilClassStany();
+                    profil.UstawieniaMapowania = MappingColumns;
+                    profil.Parametry = PropertyMappingStany.Parametry;
+                    string nazwa = "SP-" + Path.GetFileName(Properties.Settings.Default.SciezkaDoPliku);
+                    i_ImpExl2Nexo.Pomocne.Pomocne.ZapiszProfil(nazwa, JsonConvert.SerializeObject(profil));
+                    MessageBox.Show($"Zapisano profil {nazwa}", "Profil", MessageBoxButton.OK, MessageBoxImage.Information);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show($"Błąd zapisu profilu:\n\n{ex.Message}", "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
         /// <summary>
         /// Returns the full path of the chosen file, or an empty string when the dialog is

@@ -61,6 +61,7 @@ namespace i_ImpExl2nexo.ViewModelsStany
       this.UsunMapuj = (ICommand) new RelayCommand(new Action<object>(this.UsunMapuj_Click));
       this.UstawCenniki = (ICommand) new RelayCommand(new Action<object>(this.UstawCenniki_Click));
       this.UstawPW = (ICommand) new RelayCommand(new Action<object>(this.UstawPW_Click));
+      this.parametry = PC.Parametry;
       this.ZaladujListeKolumn(PC.Parametry.SciezkaDoPliku);
       this.PropertyObject = PC.UstawieniaMapowania;
     }
