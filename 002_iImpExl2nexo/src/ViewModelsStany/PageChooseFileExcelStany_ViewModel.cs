@@ -535,9 +535,9 @@ namespace i_ImpExl2nexo.ViewModelsStany
             {
                 string[] id_user = Pomocne.Szyfrowanie.Deszyfrujv2(Properties.Settings.Default.sUser).Split('|');
                 int id_usera = Convert.ToInt32(id_user[0]);
-                if (Properties.Settings.Default.sSqlConn.State == ConnectionState.Open)
+                if (Properties.Settings.Default.sSqlConn.State != ConnectionState.Open)
                 {
-                    Properties.Settings.Default.sSqlConn.Close();
+                    Properties.Settings.Default.sSqlConn.Open();
                 }
 
                 using (SqlCommand comm = new SqlCommand())
@@ -707,9 +707,9 @@ namespace i_ImpExl2nexo.ViewModelsStany
 
                 Visibility2 = Visibility.Visible;
 
-                // On a demo licence the total is fixed at 5 and the table is cut to its first five
+                // On a demo licence the total is at most 5 and the table is cut to its first five
                 // rows below.
-                int count = Properties.Settings.Default.CzyDemo ? 5 : dt.Rows.Count;
+                int count = Properties.Settings.Default.CzyDemo ? Math.Min(5, dt.Rows.Count) : dt.Rows.Count;
 
                 if (Properties.Settings.Default.CzyDemo)
                 {

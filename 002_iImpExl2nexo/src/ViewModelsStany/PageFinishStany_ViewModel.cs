@@ -316,9 +316,9 @@ namespace i_ImpExl2nexo.ViewModelsStany
                 // thread until dismissed.
                 VisibilityProgressBar = Visibility.Visible;
 
-                // On a demo licence the total is 5; the table was already cut to five rows when
-                // read.
-                int count = Properties.Settings.Default.CzyDemo ? 5 : dt.Rows.Count;
+                // On a demo licence the total is at most 5; the table was already cut to five rows
+                // when read.
+                int count = Properties.Settings.Default.CzyDemo ? Math.Min(5, dt.Rows.Count) : dt.Rows.Count;
 
                 if (Properties.Settings.Default.CzyDemo)
                 {
