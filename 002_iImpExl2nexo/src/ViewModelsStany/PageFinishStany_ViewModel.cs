@@ -197,8 +197,22 @@ namespace i_ImpExl2nexo.ViewModelsStany
         }
 
 
+        /// <summary>
+        /// Jak na stronie wyboru pliku: mapowanie z parametrami jako profil "SP-" + nazwa pliku Excel.
+        /// </summary>
         private void ZapiszProfil_Click(object obj)
         {
+            try
+            {
+                ProfilClassStany profil = new ProfilClassStany { UstawieniaMapowania = MappingColumns, Parametry = PropertyMappingStany.Parametry };
+                string nazwa = "SP-" + System.IO.Path.GetFileName(Properties.Settings.Default.SciezkaDoPliku);
+                i_ImpExl2Nexo.Pomocne.Pomocne.ZapiszProfil(nazwa, Newtonsoft.Json.JsonConvert.SerializeObject(profil));
+                MessageBox.Show($"Zapisano profil {nazwa}", "Profil", MessageBoxButton.OK, MessageBoxImage.Information);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show($"Błąd zapisu profilu:\n\n{ex.Message}", "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
         /// <summary>
         /// Same column list as the file page, but SELECT has no trailing space: mapping Symbol to
@@ -302,9 +316,9 @@ namespace i_ImpExl2nexo.ViewModelsStany
                 // thread until dismissed.
                 VisibilityProgressBar = Visibility.Visible;
 
-                // On a demo licence the total is 5; the table was already cut to five rows when
-                // read.
-                int count = Properties.Settings.Default.CzyDemo ? 5 : dt.Rows.Count;
+                // On a demo licence the total is at most 5; the table was already cut to five rows
+                // when read.
+                int count = Properties.Settings.Default.CzyDemo ? Math.Min(5, dt.Rows.Count) : dt.Rows.Count;
 
                 if (Properties.Settings.Default.CzyDemo)
                 {
