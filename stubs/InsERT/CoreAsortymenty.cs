@@ -39,7 +39,7 @@ namespace InsERT.Moria.Asortymenty
         /// <summary>Makes the unit the product's base unit (and its sales unit when it has none).</summary>
         public JednostkaMiaryAsortymentu DodajPodstawowaJednostkeMiary(JednostkaMiary jednostka)
         {
-            var jma = new JednostkaMiaryAsortymentu { JednostkaMiary = jednostka };
+            var jma = new JednostkaMiaryAsortymentu { JednostkaMiary = jednostka, Asortyment = asortyment };
             asortyment.PodstawowaJednostkaMiaryAsortymentu = jma;
             if (asortyment.JednostkaSprzedazy == null)
                 asortyment.JednostkaSprzedazy = jma;

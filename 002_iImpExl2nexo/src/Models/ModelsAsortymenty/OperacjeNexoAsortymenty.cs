@@ -1,18 +1,14 @@
 using DlaNexo_WPF;
-using InsERT.Moria.API;
 using InsERT.Moria.Asortymenty;
 using InsERT.Moria.Klienci;
-using InsERT.Moria.Magazyny;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.PolaWlasne2;
 using InsERT.Moria.Sfera;
 using InsERT.Moria.Slowniki;
-using InsERT.Moria.SrodkiPieniezne;
 using InsERT.Moria.Waluty;
 using InsERT.Mox.BibliotekaDokumentow.ObiektyBiznesowe;
 using InsERT.Mox.ObiektyBiznesowe;
-using InsERT.Mox.Wymagania.Modele;
 using Newtonsoft.Json;
 using NexoHelperClass.Core;
 using System;
@@ -23,10 +19,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using i_ImpExl2nexo.Views.ViewsAsortymenty;
-using i_ImpExl2Nexo.Model;
 using InsERT.Moria.CennikiICeny;
-using InsERT.Moria.ModelWymagan;
-using InsERT.Moria.Narzedzia.PolaWlasne2;
 using Properties = i_ImpExl2Nexo.Properties;
 
 namespace i_ImpExl2nexo.Models.ModelsAsortymenty

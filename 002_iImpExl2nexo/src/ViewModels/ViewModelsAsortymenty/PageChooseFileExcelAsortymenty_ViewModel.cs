@@ -22,7 +22,6 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using InsERT.Moria.API;
 using System.Windows.Controls;
 using System.IO;
 using Properties = i_ImpExl2Nexo.Properties;

@@ -1,8 +1,5 @@
-using DlaNexo_5._9.Klasy.Importy;
 using i_ImpExl2nexo.Models.ModelsAsortymenty;
 using i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty;
-using i_ImpExl2nexo.Views.ViewsOgolne;
-using NexoHelperClass.ModelsNexo.NexoModels;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using i_ImpExl2nexo.Controllers;
 using Microsoft.Win32;
 using System.Windows;
 using i_ImpExl2nexo.ViewModels;
