@@ -328,8 +328,66 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
             { }
         }
 
+        /// <summary>
+        /// Reads the profile stored for the chosen file ("AP-" + file name) and opens the mapping
+        /// dialog from it, as EdytujMapowanie_Click does. The sheet's columns are read from the
+        /// chosen file, so the profile's path is replaced with it.
+        /// </summary>
         private void WczytajProfil_Click(object obj)
         {
+            try
+            {
+                if (Properties.Settings.Default.AktywnaLicencja)
+                {
+                    if (NexoHelperClass.Core.NexoHelperClass.CzySferaUruchomiona())
+                    {
+                        string sciezka = WybierzSciezkePliku();
+                        if (!string.IsNullOrEmpty(sciezka))
+                        {
+                            string json = PobierzProfil("AP-" + Path.GetFileName(sciezka));
+                            if (string.IsNullOrEmpty(json))
+                            {
+                                MessageBox.Show("Brak zapisanego profilu dla pliku " + Path.GetFileName(sciezka), "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
+                                return;
+                            }
+
+                            ProfilClassAsortymenty pc = Profil(json);
+                            pc.Parametry.SciezkaDoPliku = sciezka;
+
+                            PropertyMappingAsortymenty pm = new PropertyMappingAsortymenty(pc);
+                            pm.Owner = Application.Current.MainWindow;
+                            pm.ShowDialog();
+
+                            if (pm.DialogResult.HasValue)
+                            {
+                                if (pm.DialogResult.Value)
+                                {
+                                    // Set before WyciaganieDanychWgMapingu, which reads the path
+                                    // from the settings.
+                                    this.SciezkaDoPliku = sciezka;
+                                    PM = pm;
+                                    this.Visibility1 = Visibility.Visible;
+                                    this.MappingColumns = pm.PropertyMap;
+
+                                    WyciaganieDanychWgMapingu();
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        MessageBox.Show("Brak połączenia ze sferą nexo", "Sfera nexo", MessageBoxButton.OK, MessageBoxImage.Warning);
+                    }
+                }
+                else
+                {
+                    MessageBox.Show("Brak aktywnej licencji !", "Licencja", MessageBoxButton.OK, MessageBoxImage.Warning);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd wczytania profilu:\n\n" + ex.Message, "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
 
         private void EdytujMapowanie_Click(object obj)
@@ -404,8 +462,32 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
         }
 
 
+        /// <summary>
+        /// Stores the accepted mapping, built as EdytujMapowanie_Click builds it, as JSON under
+        /// "AP-" + the file name.
+        /// </summary>
         private void ZapiszProfil_Click(object obj)
         {
+            try
+            {
+                if (PM != null && MappingColumns != null)
+                {
+                    ProfilClassAsortymenty pc = new ProfilClassAsortymenty();
+
+                    pc.UstawieniaMapowania = MappingColumns;
+                    pc.Parametry = PropertyMappingAsortymenty.Parametry;
+                    pc.SlownikCen = PageSelectPropertyAsortymenty_ViewModel.SlownikCennikow;
+                    pc.SlownikPW = PageSelectPropertyAsortymenty_ViewModel.SlownikPW;
+
+                    i_ImpExl2Nexo.Pomocne.Pomocne.ZapiszProfil("AP-" + Path.GetFileName(this.SciezkaDoPliku), JsonConvert.SerializeObject(pc));
+
+                    MessageBox.Show("Zapisano profil dla pliku " + Path.GetFileName(this.SciezkaDoPliku), "Profil", MessageBoxButton.OK, MessageBoxImage.Information);
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd zapisu profilu:\n\n" + ex.Message, "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
 
         private string WybierzSciezkePliku()
@@ -445,6 +527,8 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                 int Uzytkownik_ID = Convert.ToInt32(Szyfrowanie.Deszyfrujv2(Properties.Settings.Default.sUser).Split('|')[0]);
 
                 if (Properties.Settings.Default.sSqlConn.State == ConnectionState.Open) Properties.Settings.Default.sSqlConn.Close();
+                // The reader needs an open connection; it is closed again below.
+                Properties.Settings.Default.sSqlConn.Open();
 
                 using (SqlCommand cmd = new SqlCommand())
                 {

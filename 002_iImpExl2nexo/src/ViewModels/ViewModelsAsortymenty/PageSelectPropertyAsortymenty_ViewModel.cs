@@ -123,6 +123,10 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
             ZaladujListeKolumn(PC.Parametry.SciezkaDoPliku);
 
             PropertyObject = PC.UstawieniaMapowania;
+            // The profile's price lists and custom fields become the current ones, so the dialogs
+            // and the SELECT use them.
+            SlownikCennikow = PC.SlownikCen;
+            SlownikPW = PC.SlownikPW;
         }
 
         private void ZaladujListeKolumn(string filepath)
