@@ -732,11 +732,12 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                                     catch { }
                                     try
                                     {
-                                        // The column for an advanced field is its name followed by
-                                        // "_Wartosc". For example, a field "Kolor" reads column
-                                        // "Kolor_Wartosc". A missing column throws, which leaves
+                                        // The column for an advanced field is its name, with spaces
+                                        // turned into underscores as the dialog keys it, followed by
+                                        // "_Wartosc". For example, a field "Kolor bazowy" reads column
+                                        // "Kolor_bazowy_Wartosc". A missing column throws, which leaves
                                         // wpw false and skips the field.
-                                        var txtpw = apw + "_Wartosc";
+                                        var txtpw = apw.Replace(" ", "_") + "_Wartosc";
                                         value += dr[txtpw].ToString();
                                         wpw = true;
                                     }

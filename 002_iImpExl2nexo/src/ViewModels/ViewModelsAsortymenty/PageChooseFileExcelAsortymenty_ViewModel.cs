@@ -869,7 +869,7 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                         // The value is read before the increment, so the third row shows
                         // "Wczytywanie 3 z 10" when 10 rows are processed.
                         this.StatusProgressBar = "Wczytywanie " + (ValueProgressBar + 1).ToString() + " z " + this.MaxProgressBar;
-                        OperacjeNexoAsortymenty.ZapiszKartoteke(wb.Rows[i],this.Pomijaj,out nieusp);
+                        OperacjeNexoAsortymenty.ZapiszKartoteke(wb.Rows[i],!this.Pomijaj,out nieusp);
                        
                         this.ValueProgressBar++;
                         // A log entry is added only for rows whose write did not throw, so the log
