@@ -33,8 +33,6 @@ namespace InsERT.Moria.ModelDanych
         public PolaWlasnePodmiotu PolaWlasne { get; } = new PolaWlasnePodmiotu();
         /// <summary>Addresses added by DodajAdres.</summary>
         internal readonly List<AdresPodmiotu> Adresy = new List<AdresPodmiotu>();
-        /// <summary>Media (photos) of the client.</summary>
-        internal readonly List<MediaDokument> Media = new List<MediaDokument>();
     }
 
     /// <summary>The client's signature: the full one is its symbol.</summary>
@@ -136,75 +134,6 @@ namespace InsERT.Moria.ModelDanych
         public string Miejscowosc { get; set; }
         public string Poczta { get; set; }
         public Wojewodztwo Wojewodztwo { get; set; }
-    }
-
-    public partial class MediaDokument : Encja
-    {
-        public string Nazwa { get; set; }
-        public string Opis { get; set; }
-        public int Szerokosc { get; set; }
-        public int Wysokosc { get; set; }
-        public string Typ { get; set; }
-        public long Rozmiar { get; set; }
-        public DokumentZawartosc DokumentZawartosc { get; set; }
-    }
-
-    public partial class DokumentZawartosc
-    {
-        public byte[] Dane { get; set; }
-    }
-}
-
-namespace InsERT.Mox.BibliotekaDokumentow.ObiektyBiznesowe
-{
-    public partial interface IMediaDokument : IObiektBiznesowy<MediaDokument> { }
-
-    internal partial class MediaDokumentBO : ObiektBiznesowy<MediaDokument>, IMediaDokument
-    {
-        public MediaDokumentBO(Uchwyt uchwyt, MediaDokument dane) : base(uchwyt, dane) { }
-    }
-
-    /// <summary>The media of one client: removing takes one off, UtworzMediaDokument adds a new one.</summary>
-    public partial class MediaDokumentyPodmiotu : IEnumerable<MediaDokument>
-    {
-        readonly Uchwyt uchwyt;
-        readonly Podmiot podmiot;
-
-        internal MediaDokumentyPodmiotu(Uchwyt uchwyt, Podmiot podmiot)
-        {
-            this.uchwyt = uchwyt;
-            this.podmiot = podmiot;
-        }
-
-        public bool Remove(MediaDokument dokument)
-        {
-            return podmiot.Media.Remove(dokument);
-        }
-
-        public IMediaDokument UtworzMediaDokument()
-        {
-            var dokument = new MediaDokument();
-            podmiot.Media.Add(dokument);
-            return uchwyt.Otworz<IMediaDokument>(dokument);
-        }
-
-        public IEnumerator<MediaDokument> GetEnumerator()
-        {
-            return podmiot.Media.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
-    }
-
-    public static partial class MediaDokumentyRozszerzenia
-    {
-        public static MediaDokumentyPodmiotu MediaDokumenty(this InsERT.Moria.Klienci.IPodmiot podmiot)
-        {
-            return new MediaDokumentyPodmiotu(((InsERT.Moria.Klienci.PodmiotBO)podmiot).Uchwyt, podmiot.Dane);
-        }
     }
 }
 
@@ -387,41 +316,5 @@ namespace InsERT.Moria.Klienci
         public RodzajKontaktu GaduGadu { get { return Rodzaj("Gadu-Gadu"); } }
         public RodzajKontaktu Skype { get { return Rodzaj("Skype"); } }
         public RodzajKontaktu StronaInternetowa { get { return Rodzaj("Strona internetowa"); } }
-    }
-}
-
-namespace InsERT.Moria.Waluty
-{
-    public partial interface IWaluty
-    {
-        IWalutyDaneDomyslne DaneDomyslne { get; }
-    }
-
-    public partial interface IWalutyDaneDomyslne { }
-
-    internal partial class WalutyDaneDomyslne : IWalutyDaneDomyslne { }
-
-    internal partial class WalutyMenedzer
-    {
-        public IWalutyDaneDomyslne DaneDomyslne
-        {
-            get { return new WalutyDaneDomyslne(); }
-        }
-    }
-}
-
-namespace InsERT.Moria.PolaWlasne2
-{
-    public partial interface IZaawansowanePolaWlasne
-    {
-        IEnumerable<IZaawansowanePoleWlasne> PobierzZaawansowanePolaWlasne<T>();
-    }
-
-    internal partial class ZaawansowanePolaWlasneMenedzer
-    {
-        public IEnumerable<IZaawansowanePoleWlasne> PobierzZaawansowanePolaWlasne<T>()
-        {
-            return PobierzZaawansowanePolaWlasne(typeof(T));
-        }
     }
 }

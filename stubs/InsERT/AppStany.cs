@@ -40,23 +40,6 @@ namespace InsERT.Moria.ModelDanych
     }
 }
 
-namespace InsERT.Moria.Asortymenty
-{
-    public partial interface IAsortymenty
-    {
-        /// <summary>The product with this symbol, or null.</summary>
-        IAsortyment Znajdz(string symbol);
-    }
-
-    internal partial class AsortymentyMenedzer
-    {
-        public IAsortyment Znajdz(string symbol)
-        {
-            return Znajdz(Dane.Wszystkie().FirstOrDefault(a => a.Symbol == symbol));
-        }
-    }
-}
-
 namespace InsERT.Moria.Dokumenty.Logistyka
 {
     public partial interface IKonfiguracje

@@ -1,18 +1,14 @@
 using DlaNexo_WPF;
-using InsERT.Moria.API;
 using InsERT.Moria.Asortymenty;
 using InsERT.Moria.Klienci;
-using InsERT.Moria.Magazyny;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.ModelOrganizacyjny;
 using InsERT.Moria.PolaWlasne2;
 using InsERT.Moria.Sfera;
 using InsERT.Moria.Slowniki;
-using InsERT.Moria.SrodkiPieniezne;
 using InsERT.Moria.Waluty;
 using InsERT.Mox.BibliotekaDokumentow.ObiektyBiznesowe;
 using InsERT.Mox.ObiektyBiznesowe;
-using InsERT.Mox.Wymagania.Modele;
 using Newtonsoft.Json;
 using NexoHelperClass.Core;
 using System;
@@ -23,10 +19,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using i_ImpExl2nexo.Views.ViewsAsortymenty;
-using i_ImpExl2Nexo.Model;
 using InsERT.Moria.CennikiICeny;
-using InsERT.Moria.ModelWymagan;
-using InsERT.Moria.Narzedzia.PolaWlasne2;
 using Properties = i_ImpExl2Nexo.Properties;
 
 namespace i_ImpExl2nexo.Models.ModelsAsortymenty
@@ -739,11 +732,12 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                                     catch { }
                                     try
                                     {
-                                        // The column for an advanced field is its name followed by
-                                        // "_Wartosc". For example, a field "Kolor" reads column
-                                        // "Kolor_Wartosc". A missing column throws, which leaves
+                                        // The column for an advanced field is its name, with spaces
+                                        // turned into underscores as the dialog keys it, followed by
+                                        // "_Wartosc". For example, a field "Kolor bazowy" reads column
+                                        // "Kolor_bazowy_Wartosc". A missing column throws, which leaves
                                         // wpw false and skips the field.
-                                        var txtpw = apw + "_Wartosc";
+                                        var txtpw = apw.Replace(" ", "_") + "_Wartosc";
                                         value += dr[txtpw].ToString();
                                         wpw = true;
                                     }
