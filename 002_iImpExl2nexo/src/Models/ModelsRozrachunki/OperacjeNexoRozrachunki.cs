@@ -169,6 +169,7 @@ namespace i_ImpExl2nexo.Models.ModelsRozrachunki
                 {
                     iIlePominieto++;
                     sWynik = string.Format("{0} {1} {2} {3} ", "bład :", "wiersz ", linia, sPodmiot);
+                    linia++;
                 }
                 else
                 {
