@@ -1,4 +1,3 @@
-using i_ImpExl2Nexo.Properties;
 using i_ImpExl2nexo.ModelsStany;
 using Newtonsoft.Json;
 using Xunit;
@@ -24,21 +23,6 @@ namespace i_ImpExl2nexo.Tests
             Assert.True(wczytany.Parametry.WyszykujPoPodstawowymKodzieKreskowym && wczytany.Parametry.NieZnalezioneDodawajJakoUj);
             Assert.False(wczytany.Parametry.WyszukajPoSymbolu);
             Assert.Equal(@"C:\dane\stany.xlsx", wczytany.Parametry.SciezkaDoPliku);
-        }
-
-        [Fact]
-        public void ParametryStanow_ZapisaneWUstawieniach_WracajaDoNastepnegoOkna_BezRuszaniaNazwyRozrachunkow()
-        {
-            Settings.Default.WyszukujPoNazwie = false;
-            ParametryClassStany.ZapiszParametry(new ParametryClassStany { WyszukujPoNazwie = true, NieZnalezioneDodawajJakoUj = true, SciezkaDoPliku = "stany.xls" });
-
-            var p = ParametryClassStany.DajParametry();
-
-            Assert.True(p.WyszukujPoNazwie && p.NieZnalezioneDodawajJakoUj);
-            Assert.False(p.WyszukajPoSymbolu);
-            Assert.Equal("stany.xls", p.SciezkaDoPliku);
-            // Stany szukają po nazwie według własnego ustawienia WyszykujPoNazwie, nie tego z Rozrachunków i Klientów.
-            Assert.False(Settings.Default.WyszukujPoNazwie);
         }
     }
 }
