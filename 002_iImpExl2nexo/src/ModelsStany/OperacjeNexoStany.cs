@@ -83,7 +83,8 @@ namespace i_ImpExl2nexo.ModelsStany
             //Ustaw index dla tabeli z danymi
             NadanieIndeksuTabeli(dt, ilewierszy);
             //Posortuj tabelę po Magazynie desc  
-            dt = dt.AsEnumerable().OrderByDescending(r => r.Field<string>("Magazyn")).CopyToDataTable();
+            // A column of warehouse Ids comes from Excel as numbers, so the cell is sorted as its text.
+            dt = dt.AsEnumerable().OrderByDescending(r => Convert.ToString(r["Magazyn"])).CopyToDataTable();
 
             List<Towar> towary = new List<Towar>();
             List<KodDostawy> kodyDostaw = new List<KodDostawy>();
