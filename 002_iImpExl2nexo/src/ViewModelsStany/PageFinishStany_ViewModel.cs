@@ -197,22 +197,8 @@ namespace i_ImpExl2nexo.ViewModelsStany
         }
 
 
-        /// <summary>
-        /// Jak na stronie wyboru pliku: mapowanie z parametrami jako profil "SP-" + nazwa pliku Excel.
-        /// </summary>
         private void ZapiszProfil_Click(object obj)
         {
-            try
-            {
-                ProfilClassStany profil = new ProfilClassStany { UstawieniaMapowania = MappingColumns, Parametry = PropertyMappingStany.Parametry };
-                string nazwa = "SP-" + System.IO.Path.GetFileName(Properties.Settings.Default.SciezkaDoPliku);
-                i_ImpExl2Nexo.Pomocne.Pomocne.ZapiszProfil(nazwa, Newtonsoft.Json.JsonConvert.SerializeObject(profil));
-                MessageBox.Show($"Zapisano profil {nazwa}", "Profil", MessageBoxButton.OK, MessageBoxImage.Information);
-            }
-            catch (Exception ex)
-            {
-                MessageBox.Show($"Błąd zapisu profilu:\n\n{ex.Message}", "Profil", MessageBoxButton.OK, MessageBoxImage.Warning);
-            }
         }
         /// <summary>
         /// Same column list as the file page, but SELECT has no trailing space: mapping Symbol to
