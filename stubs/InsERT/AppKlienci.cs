@@ -1,14 +1,12 @@
 // Stand-in for InsERT nexo's SDK (Sfera): what the program's client import (Klienci) writes on a client
 // (Podmiot) and the dictionaries it looks up: address types, countries, voivodeships, groups, features,
-// contact kinds, currencies, media (photos) and advanced custom fields by entity type. The default address
-// types and contact kinds are stored when first asked for; the other dictionaries give what is stored.
+// contact kinds. The default address types and contact kinds are stored when first asked for; the other
+// dictionaries give what is stored. Currencies, media (photos) and custom fields: AppAsortymenty.cs.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using InsERT.Moria.ModelDanych;
 using InsERT.Moria.Sfera;
-using InsERT.Mox.BibliotekaDokumentow.ObiektyBiznesowe;
 using InsERT.Mox.ObiektyBiznesowe;
 
 namespace InsERT.Moria.ModelDanych
