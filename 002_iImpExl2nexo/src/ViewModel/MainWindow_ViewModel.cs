@@ -250,6 +250,10 @@ namespace i_ImpExl2Nexo.ViewModel
 
                         sConStr = Szyfrowanie.Deszyfrujv2(Settings.Default.sConnS);
                         sUser = Szyfrowanie.Deszyfrujv2(Settings.Default.sUser);
+                        // The licence belongs to the NIP of the company in this database, so it is checked again
+                        // for the new connection.
+                        SprawdzLicencje();
+                        lblMenuStatus = Settings.Default.StatusLicencji;
                     }
                 }
 
@@ -316,6 +320,7 @@ namespace i_ImpExl2Nexo.ViewModel
                         Settings.Default.AktywnaLicencja = false;
                         Settings.Default.LicencjaDoKiedy = licencja.DataWaznosci;
                         Settings.Default.Save();
+                        CzyJestLicencja = false;
                     }
                     lblMenuStatus = Settings.Default.StatusLicencji;
                 }
@@ -559,6 +564,7 @@ namespace i_ImpExl2Nexo.ViewModel
                     Settings.Default.AktywnaLicencja = false;
                     Settings.Default.LicencjaDoKiedy = licencja.DataWaznosci;
                     Settings.Default.Save();
+                    CzyJestLicencja = false;
                 }
 
                 PobranaLicencja = true;
