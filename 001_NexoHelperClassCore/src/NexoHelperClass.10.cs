@@ -38,11 +38,12 @@ namespace NexoHelperClass.Core
         public static int Zamowienie_Utworz(int idKontrahenta)
         {
             Podmiot klient = Sfera.PodajObiektTypu<IPodmioty>().Dane.Wszystkie().Where(p => p.Id == idKontrahenta).FirstOrDefault();
-            if (klient == null)
-                return -1;
-            // A previous order stays as it was saved; the new one takes its place.
+            // A previous order stays as it was saved; the new one, or none, takes its place.
             if (Zamowienie != null)
                 Zamowienie.Dispose();
+            Zamowienie = null;
+            if (klient == null)
+                return -1;
             Zamowienie = Sfera.PodajObiektTypu<IZamowieniaOdKlientow>().Utworz();
             Zamowienie.Dane.Podmiot = klient;
             if (!Zamowienie.Zapisz())
@@ -74,6 +75,12 @@ namespace NexoHelperClass.Core
                 // Set after the line exists, so the line carries this unit gross price after
                 // discount.
                 pozycjaDokumentu.Cena.BruttoPoRabacie = cenaBruttoJm;
+                // Each line is saved with the order at once.
+                if (!Zamowienie.Zapisz())
+                {
+                    Zamowienie.WypiszBledy();
+                    throw new Exception("Błąd zapisu zamówienia:\n\n" + Rozszerzenia.getBledy());
+                }
             }
         }
 
