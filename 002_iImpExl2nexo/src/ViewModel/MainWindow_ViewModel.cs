@@ -67,8 +67,8 @@ namespace i_ImpExl2Nexo.ViewModel
             radMenuAbout = new RelayCommand(RadMenuAbout);
 
 
-            // The menu shows the status saved by the previous check; SprawdzLicencje below updates
-            // the settings but not this label.
+            // The menu shows the status saved by the previous check until SprawdzLicencje below
+            // replaces it with this start's result.
             lblMenuStatus = Settings.Default.StatusLicencji;
             CzyDemo = Settings.Default.CzyDemo;
             CzyJestLicencja = Settings.Default.AktywnaLicencja;
@@ -87,6 +87,7 @@ namespace i_ImpExl2Nexo.ViewModel
             if (!string.IsNullOrEmpty(sConStr))
             {
                 SprawdzLicencje();
+                lblMenuStatus = Settings.Default.StatusLicencji;
             }
 
         }
@@ -356,11 +357,8 @@ namespace i_ImpExl2Nexo.ViewModel
 
                         // Sfera is started off the UI thread so the animated status line can keep
                         // updating.
-                        await Task.Run(() => { return ZalogujDoSfery(); });
-
-                        // Once Sfera is running, ZalogujDoSfery returns true without reconnecting,
-                        // so this call only confirms the state before the caption flips.
-                        if (ZalogujDoSfery())
+                        // The caption flips only on the result of this one connect and login.
+                        if (await Task.Run(() => { return ZalogujDoSfery(); }))
                         {
                             PrzyciskPolacz = "Rozłącz";
                         }
@@ -569,7 +567,14 @@ namespace i_ImpExl2Nexo.ViewModel
 
                 PobranaLicencja = true;
             }
-            catch { }
+            catch
+            {
+                // A check that fails leaves this database without a valid licence.
+                Settings.Default.StatusLicencji = "Brak ważnej licencji";
+                Settings.Default.AktywnaLicencja = false;
+                Settings.Default.Save();
+                CzyJestLicencja = false;
+            }
 
         }
 
@@ -590,21 +595,21 @@ namespace i_ImpExl2Nexo.ViewModel
                     {
                         Task.Run(() => { UstawStatusPlywajacy("Łączenie z bazą danych "); });
 
-                        // A value that itself contains '=' is cut at that character.
+                        // Each value is everything after its first '='.
                         var podzielony = sConStr.Split(';');
-                        if (podzielony[0].Split('=')[1].ToLower() == "true") //SQL
+                        if (podzielony[0].Split(new[] { '=' }, 2)[1].ToLower() == "true") //SQL
                         {
-                            var serwer = podzielony[1].Split('=');
-                            var user = podzielony[2].Split('=');
-                            var password = podzielony[3].Split('=');
-                            var nazwaBazy = podzielony[4].Split('=');
+                            var serwer = podzielony[1].Split(new[] { '=' }, 2);
+                            var user = podzielony[2].Split(new[] { '=' }, 2);
+                            var password = podzielony[3].Split(new[] { '=' }, 2);
+                            var nazwaBazy = podzielony[4].Split(new[] { '=' }, 2);
 
                             NexoHelperClass.Core.NexoHelperClass.UruchomSfere(serwer[1], nazwaBazy[1], false, user[1], password[1]);
                         }
                         else //Windows
                         {
-                            var nazwaBazy = podzielony[4].Split('=');
-                            NexoHelperClass.Core.NexoHelperClass.UruchomSfere(podzielony[1].Split('=')[1], nazwaBazy[1], true, "", "");
+                            var nazwaBazy = podzielony[4].Split(new[] { '=' }, 2);
+                            NexoHelperClass.Core.NexoHelperClass.UruchomSfere(podzielony[1].Split(new[] { '=' }, 2)[1], nazwaBazy[1], true, "", "");
                         }
                         // Clearing the flag stops the first animation before the login animation
                         // starts.
@@ -624,7 +629,7 @@ namespace i_ImpExl2Nexo.ViewModel
                             // ms lets it exit before the final text is written; otherwise the loop
                             // could overwrite it.
                             Thread.Sleep(1000);
-                            lblStatus = $"Połączono do bazy: {podzielony[4].Split('=')[1]} | Zalogowano użytkownika: {zalogowanyUserID[1]}";
+                            lblStatus = $"Połączono do bazy: {podzielony[4].Split(new[] { '=' }, 2)[1]} | Zalogowano użytkownika: {zalogowanyUserID[1]}";
                             return true;
                         }
                     }
@@ -643,6 +648,8 @@ namespace i_ImpExl2Nexo.ViewModel
             catch (Exception)
             {
                 status = false;
+                // A failed start or login leaves no half-open Sfera, so the next Połącz starts afresh.
+                NexoHelperClass.Core.NexoHelperClass.ZakonczSfere();
                 lblStatus = "Sprawdź parametry połączenia z Subiekt nexo";
             }
             return false;
