@@ -45,7 +45,7 @@ namespace i_ImpExl2nexo.Models
         /// Imports one spreadsheet row. It finds the client by the WyszukiwaniePo column according
         /// to the search settings, then creates it or, when bAktualizowac is set, updates it, and
         /// saves. sWynik receives the line report, and the counters and linia advance as a side
-        /// effect.
+        /// effect, linia on every row.
         /// </summary>
         public static bool ZapiszKartoteke(DataRow dr, bool bAktualizowac, out string sWynik)
         {
@@ -992,15 +992,11 @@ namespace i_ImpExl2nexo.Models
                     // zapisz
                     if (podmiot.Zapisz() == false)
                     {
-                        // linia advances only after a save attempt. Skipped rows and exceptions
-                        // leave it unchanged, so the next row reports the same number.
-                        linia++;
                         podmiot.WypiszBledy();
                         sWynik = sWynik + "Błąd zapisu kartoteki klienta:\n\n" + Rozszerzenia.getBledy();
                     }
                     else
                     {
-                        linia++;
                         bWynik = true;
                         iIleWczytano++;
                         sWynik = sWynik + "OK";
@@ -1024,6 +1020,11 @@ namespace i_ImpExl2nexo.Models
                 var sBlad = string.Format("{0} {1}", ex.Message, ex.StackTrace);
                 sWynik = sWynik + sBlad;
                 throw new Exception(ex.Message);
+            }
+            finally
+            {
+                // Every row advances linia: saved, skipped or failed.
+                linia++;
             }
             return bWynik;
         }

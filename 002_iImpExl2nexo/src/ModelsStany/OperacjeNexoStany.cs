@@ -88,10 +88,14 @@ namespace i_ImpExl2nexo.ModelsStany
 
             List<Towar> towary = new List<Towar>();
             List<KodDostawy> kodyDostaw = new List<KodDostawy>();
-            // The row variables live outside the loop. If a cell is missing or fails to convert,
-            // the empty catch leaves that variable holding the value from the previous row.
+            // The row variables live outside the loop, so each row first resets the numbers: a cell
+            // that is empty or fails to convert leaves zero, not the previous row's value.
             for (int i = 0; i < ilewierszy; i++)
             {
+                dIlosc = decimal.Zero;
+                decCena = decimal.Zero;
+                decWartosc = decimal.Zero;
+                iLP = 0;
                 #region Przypisywanie wartości z pliku excel
                 try
                 {

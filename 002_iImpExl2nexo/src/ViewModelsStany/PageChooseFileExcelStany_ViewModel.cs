@@ -207,7 +207,7 @@ namespace i_ImpExl2nexo.ViewModelsStany
         }
         /// <summary>
         /// Every assignment, the prompt text included, is saved to user settings at once; the rest
-        /// of this class reads the path back from settings.
+        /// of this class, but for the profile name, reads the path back from settings.
         /// </summary>
         public string SciezkaDoPliku
         {
@@ -486,7 +486,7 @@ namespace i_ImpExl2nexo.ViewModelsStany
                     ProfilClassStany profil = new ProfilClassStany();
                     profil.UstawieniaMapowania = MappingColumns;
                     profil.Parametry = PropertyMappingStany.Parametry;
-                    string nazwa = "SP-" + Path.GetFileName(Properties.Settings.Default.SciezkaDoPliku);
+                    string nazwa = "SP-" + Path.GetFileName(SciezkaDoPliku);
                     i_ImpExl2Nexo.Pomocne.Pomocne.ZapiszProfil(nazwa, JsonConvert.SerializeObject(profil));
                     MessageBox.Show($"Zapisano profil {nazwa}", "Profil", MessageBoxButton.OK, MessageBoxImage.Information);
                 }

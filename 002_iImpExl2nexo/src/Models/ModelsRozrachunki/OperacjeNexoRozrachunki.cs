@@ -276,7 +276,7 @@ namespace i_ImpExl2nexo.Models.ModelsRozrachunki
 
 
 
-                        pm.Dane.Waluta = iWaluty.Znajdz(Waluta).Dane;
+                        pm.Dane.Waluta = ZnajdzWalute(Waluta);
 
                         pm.Dane.Kwota = ZamienStringNaDecimal(sKwota);
                         pm.Dane.Sciagalny = ZamienStringNaBool(sSciagalnosc);
