@@ -1,23 +1,22 @@
 using DlaNexo_WPF;
 using i_ImpExl2Nexo.Properties;
-using System.Linq;
 using Xunit;
 
 namespace i_ImpExl2nexo.Tests
 {
     public class PolaczenieTests
     {
-        private static readonly PolaczenieNexo Sql = new PolaczenieNexo { LogowanieSQL = true, Serwer = @"srv\NEXO", User = "sa", Haslo = "tajne", Baza = "Nexo_Firma" };
+        private static readonly PolaczenieNexo Sql = new PolaczenieNexo { LogowanieSQL = true, Serwer = @"srv\NEXO", User = "sa", Haslo = "ta=jne", Baza = "Nexo_Firma" };
 
         [Fact]
         public void OknoPolaczenia_ZapisujeTo_CoDeszyfrujv2OddajeWUkladzieZalogujDoSfery()
         {
             var zapis = Szyfrowanie.Szyfrujv2(Sql.ToString());
-            Assert.DoesNotContain("tajne", zapis);
+            Assert.DoesNotContain("ta=jne", zapis);
 
-            // ZalogujDoSfery: [0] SQL login flag, [1] server, [2] user, [3] password, [4] database.
-            var pola = Szyfrowanie.Deszyfrujv2(zapis).Split(';');
-            Assert.Equal(new[] { "True", @"srv\NEXO", "sa", "tajne", "Nexo_Firma" }, pola.Select(p => p.Split('=')[1]));
+            // ZalogujDoSfery reads it as the licence check does; a value may itself hold '='.
+            var odczytane = PolaczenieNexo.Odczytaj(Szyfrowanie.Deszyfrujv2(zapis));
+            Assert.Equal(new object[] { true, @"srv\NEXO", "sa", "ta=jne", "Nexo_Firma" }, new object[] { odczytane.LogowanieSQL, odczytane.Serwer, odczytane.User, odczytane.Haslo, odczytane.Baza });
             Assert.Equal("7|Szef|haslo", Szyfrowanie.Deszyfrujv2(PolaczenieNexo.Uzytkownik(7, "Szef", "haslo")));
         }
 

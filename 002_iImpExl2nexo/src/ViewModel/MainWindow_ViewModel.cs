@@ -595,21 +595,15 @@ namespace i_ImpExl2Nexo.ViewModel
                     {
                         Task.Run(() => { UstawStatusPlywajacy("Łączenie z bazą danych "); });
 
-                        // Each value is everything after its first '='.
-                        var podzielony = sConStr.Split(';');
-                        if (podzielony[0].Split(new[] { '=' }, 2)[1].ToLower() == "true") //SQL
+                        // Read as the licence check reads it: each value is everything after its first '='.
+                        var polaczenie = PolaczenieNexo.Odczytaj(sConStr);
+                        if (polaczenie.LogowanieSQL) //SQL
                         {
-                            var serwer = podzielony[1].Split(new[] { '=' }, 2);
-                            var user = podzielony[2].Split(new[] { '=' }, 2);
-                            var password = podzielony[3].Split(new[] { '=' }, 2);
-                            var nazwaBazy = podzielony[4].Split(new[] { '=' }, 2);
-
-                            NexoHelperClass.Core.NexoHelperClass.UruchomSfere(serwer[1], nazwaBazy[1], false, user[1], password[1]);
+                            NexoHelperClass.Core.NexoHelperClass.UruchomSfere(polaczenie.Serwer, polaczenie.Baza, false, polaczenie.User, polaczenie.Haslo);
                         }
                         else //Windows
                         {
-                            var nazwaBazy = podzielony[4].Split(new[] { '=' }, 2);
-                            NexoHelperClass.Core.NexoHelperClass.UruchomSfere(podzielony[1].Split(new[] { '=' }, 2)[1], nazwaBazy[1], true, "", "");
+                            NexoHelperClass.Core.NexoHelperClass.UruchomSfere(polaczenie.Serwer, polaczenie.Baza, true, "", "");
                         }
                         // Clearing the flag stops the first animation before the login animation
                         // starts.
@@ -629,7 +623,7 @@ namespace i_ImpExl2Nexo.ViewModel
                             // ms lets it exit before the final text is written; otherwise the loop
                             // could overwrite it.
                             Thread.Sleep(1000);
-                            lblStatus = $"Połączono do bazy: {podzielony[4].Split(new[] { '=' }, 2)[1]} | Zalogowano użytkownika: {zalogowanyUserID[1]}";
+                            lblStatus = $"Połączono do bazy: {polaczenie.Baza} | Zalogowano użytkownika: {zalogowanyUserID[1]}";
                             return true;
                         }
                     }
