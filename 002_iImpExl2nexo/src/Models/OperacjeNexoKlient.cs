@@ -87,19 +87,19 @@ namespace i_ImpExl2nexo.Models
                         czyIstnieje = objPodmiot != null;
                     }
                 }
-                // Each enabled search overwrites czyIstnieje, so with symbol and name search both
-                // on, the name result decides.
+                // Each enabled search can only set czyIstnieje, so a client found by an earlier
+                // search stays found.
                 if (parametryNexo.WyszukujPoNazwie)
                 {
                     try
                     {
-                        // All records are enumerated and compared on NazwaSkrocona. Any failure
-                        // here counts as not found.
-                        czyIstnieje = p.Dane.Wszystkie().Count(z => z.NazwaSkrocona == sWyszukujPo) > 0;
+                        // All records are enumerated and compared on NazwaSkrocona. A failure here
+                        // finds nothing.
+                        if (p.Dane.Wszystkie().Count(z => z.NazwaSkrocona == sWyszukujPo) > 0)
+                            czyIstnieje = true;
                     }
                     catch
                     {
-                        czyIstnieje = false;
                     }
                 }
                 if (parametryNexo.WyszukujPoNIP)
@@ -129,13 +129,14 @@ namespace i_ImpExl2nexo.Models
                     }
                     else
                     {
-                        // wybieramy podmiot zgodnie z wyszukiwanie po
+                        // wybieramy podmiot zgodnie z wyszukiwanie po: the first enabled search
+                        // that finds the client, in the order symbol, name, NIP.
                         if (parametryNexo.WyszukajPoSymbolu)
                         {
                             podmiot = p.Znajdz(sWyszukujPo);
                             sWynik = string.Format("linia: {0} {1} {2} - ", linia, "Aktualizowanie", sWyszukujPo);
                         }
-                        if (parametryNexo.WyszukujPoNazwie)
+                        if (podmiot == null && parametryNexo.WyszukujPoNazwie)
                         {
                             // Single throws when no record or several records share the short
                             // name. That exception reaches the outer catch, so the row counts as
@@ -143,7 +144,7 @@ namespace i_ImpExl2nexo.Models
                             podmiot = p.Znajdz(p.Dane.Wszystkie().Single(z => z.NazwaSkrocona == sWyszukujPo));
                             sWynik = string.Format("linia: {0} {1} {2} - ", linia, "Aktualizowanie", sWyszukujPo);
                         }
-                        if (parametryNexo.WyszukujPoNIP)
+                        if (podmiot == null && parametryNexo.WyszukujPoNIP)
                         {
                             try
                             {
@@ -151,7 +152,7 @@ namespace i_ImpExl2nexo.Models
                                 podmiot = p.Znajdz(NexoHelperClass.Core.NexoHelperClass.Kontrahent_Szukaj(sWyszukujPo, NexoRozpoznajKontrahentaPo.NIP));
                                 sWynik = string.Format("linia: {0} {1} {2} - ", linia, "Aktualizowanie", sWyszukujPo);
                             }
-                            catch { }
+                            catch (Exception ex) { sWynik = sWynik + ex.Message; }
                         }
                     }
                     // Nazwa
@@ -870,7 +871,7 @@ namespace i_ImpExl2nexo.Models
                                                     // without throwing. When no entry matches,
                                                     // FirstOrDefault yields the default id, and that id
                                                     // is still set.
-                                                    if (poleWlasne.JestReferencjaDoSlownika && poleWlasne.RodzajSlownika == RodzajSlownikowegoZrodlaDanych.DaneSystemoweMagazynow)
+                                                    if (poleWlasne.JestReferencjaDoSlownika && (poleWlasne.RodzajSlownika == RodzajSlownikowegoZrodlaDanych.DaneSystemoweMagazynow || poleWlasne.RodzajSlownika == RodzajSlownikowegoZrodlaDanych.SlownikSystemowy))
                                                     {
                                                         // magazyny
                                                         bool czyFlaga = false;
@@ -888,7 +889,7 @@ namespace i_ImpExl2nexo.Models
                                                         {
                                                             if (czyFlaga == false)
                                                             {
-                                                                var id = poleWlasneAccessor.PobierzWartosciTypuSlownikSystemowyWalut(tab[0]).ToList().Where(x => (x.Symbol.ToLower() == tab[1].ToLower()) || (x.Nazwa == tab[1].ToLower()))
+                                                                var id = poleWlasneAccessor.PobierzWartosciTypuSlownikSystemowyWalut(tab[0]).ToList().Where(x => (x.Symbol.ToLower() == tab[1].ToLower()) || (x.Nazwa.ToLower() == tab[1].ToLower()))
                                                                  .Select(x => x.Id).FirstOrDefault();
                                                                 poleWlasneAccessor.UstawWartoscTypuSlownikSystemowyWalut(tab[0], id);
                                                                 czyFlaga = true;
@@ -900,7 +901,7 @@ namespace i_ImpExl2nexo.Models
                                                         {
                                                             if (czyFlaga == false)
                                                             {
-                                                                var id = poleWlasneAccessor.PobierzWartosciTypuSlownikSystemowyRachunkowBankowych(tab[0]).ToList().Where(x => (x.Opis.ToLower() == tab[1].ToLower()) && (x.Nazwa == tab[1].ToLower()))
+                                                                var id = poleWlasneAccessor.PobierzWartosciTypuSlownikSystemowyRachunkowBankowych(tab[0]).ToList().Where(x => (x.Opis.ToLower() == tab[1].ToLower()) || (x.Nazwa.ToLower() == tab[1].ToLower()))
                                                                  .Select(x => x.Id).FirstOrDefault();
                                                                 poleWlasneAccessor.UstawWartoscTypuSlownikSystemowyRachunkowBankowych(tab[0], id);
                                                                 czyFlaga = true;
@@ -1025,6 +1026,7 @@ namespace i_ImpExl2nexo.Models
             {
                 // Every row advances linia: saved, skipped or failed.
                 linia++;
+                if (podmiot != null) podmiot.Dispose();
             }
             return bWynik;
         }

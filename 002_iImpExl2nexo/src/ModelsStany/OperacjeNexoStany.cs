@@ -34,9 +34,10 @@ namespace i_ImpExl2nexo.ModelsStany
         public static string Wynik = "";
 
         /// <summary>
-        /// Returns true on every path. Per-row results reach the user only through Wynik, the
-        /// counters and StatusAction, and sWynik always comes back empty. ilewierszy must not
-        /// exceed dt.Rows.Count, or the indexing into dt.Rows throws.
+        /// Returns false when a document or an item of it failed, true otherwise. Per-row results
+        /// reach the user only through Wynik, the counters and StatusAction, and sWynik always
+        /// comes back empty. ilewierszy must not exceed dt.Rows.Count, or the indexing into
+        /// dt.Rows throws.
         /// </summary>
         public static bool ZapiszStan(DataTable dt, bool bAktualizowac, int ilewierszy, out string sWynik, PageFinishStany_ViewModel pageFinish_ViewModel, PageChooseFileExcelStany_ViewModel pageChooseFileExcel_ViewModel, string typ)
         {
@@ -53,6 +54,7 @@ namespace i_ImpExl2nexo.ModelsStany
                 StatusAction = new System.Action(pageFinish_ViewModel.AktualizujStatus);
             }
             sWynik = "";
+            bool bWynik = true;
             Uchwyt uchwyt = NexoHelperClass.Core.NexoHelperClass.Sfera;
 
 
@@ -356,6 +358,7 @@ namespace i_ImpExl2nexo.ModelsStany
                                 }
                             }
                             //Ustaw Asortyment z pozziomu pozycji
+                            int iWczytanoTowaru = iIleWczytano;
                             try
                             {
                                 Asortyment pst = null;
@@ -517,24 +520,44 @@ namespace i_ImpExl2nexo.ModelsStany
 
 
                                 // The same document is saved after each item, so lines added for
-                                // earlier items are already saved if a later item fails.
+                                // earlier items are already saved if a later item fails. A failed
+                                // save turns this item's loaded lines into skipped ones.
                                 if (!pw.Zapisz())
                                 {
 
                                     pw.WypiszBledy();
                                     Wynik = "Błąd zapisu kartoteki asortymentu:\n\n" + Rozszerzenia.getBledy();
+                                    iIlePominieto += iIleWczytano - iWczytanoTowaru;
+                                    iIleWczytano = iWczytanoTowaru;
+                                    bWynik = false;
+                                    StatusAction();
                                 }
                             }
-                            catch { }
+                            catch (Exception ex)
+                            {
+                                // The item is not saved: all its rows count as skipped.
+                                iIlePominieto += towar.KodyDostawy.Count;
+                                iIleWczytano = iWczytanoTowaru;
+                                bWynik = false;
+                                Wynik = string.Format("{0}: {1} - pominięto {2}", "Błąd dodawania", towar.Symbol, ex.Message);
+                                StatusAction();
+                            }
                         }
                         #endregion
                     }
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    // The document of this warehouse could not be made: all its rows count as skipped.
+                    iIlePominieto += dokumentyPW[j].towary.Sum(t => t.KodyDostawy.Count);
+                    bWynik = false;
+                    Wynik = string.Format("{0} {1} - pominięto {2}", "Błąd dokumentu magazynu", dokumentyPW[j].Magazyn, ex.Message);
+                    StatusAction();
+                }
             }
 
 
-            return true;
+            return bWynik;
 
         }
 

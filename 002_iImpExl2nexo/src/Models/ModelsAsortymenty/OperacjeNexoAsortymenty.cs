@@ -69,8 +69,8 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
 
 
                 // The lookup key comes from the WyszukiwaniePo column, not from Symbol. Each
-                // enabled search mode assigns or sets bIstnieje in turn, so a later enabled mode
-                // can override an earlier result.
+                // enabled search mode can only set bIstnieje, so a product found by an earlier
+                // mode stays found.
                 bool bIstnieje = false;
                 if (oParam.WyszukajPoSymbolu)
                     using (var asort = asortymenty.Znajdz(sWyszukujPo)) bIstnieje = asort != null;
@@ -81,9 +81,10 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                         // This scans every product. A null basic unit or basic barcode on any
                         // product throws inside the lambda, and the catch then treats the code as
                         // not found.
-                        bIstnieje = (asortymenty.Dane.Wszystkie().Count(z => z.PodstawowaJednostkaMiaryAsortymentu.PodstawowyKodKreskowy.Kod == sWyszukujPo) > 0);
+                        if (asortymenty.Dane.Wszystkie().Count(z => z.PodstawowaJednostkaMiaryAsortymentu.PodstawowyKodKreskowy.Kod == sWyszukujPo) > 0)
+                            bIstnieje = true;
                     }
-                    catch { bIstnieje = false; }
+                    catch { }
                 }
                 if (oParam.WyszykujPoKodzieKreskowym)
                 {
@@ -167,15 +168,15 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                     else
                     {
                         #region Aktualizacja asortymentu jeśli istnieje
-                        // Each enabled search mode assigns oTw in turn, so when several are on,
-                        // the last one that finds a product decides which product is updated.
+                        // The symbol search goes first, the basic-barcode search only when it found
+                        // nothing, and a product found by the SQL barcode search replaces either.
                         if (oParam.WyszukajPoSymbolu)
                         {
                             // aktualizuj
                             oTw = asortymenty.Znajdz(sWyszukujPo);
                             sWynik = string.Format("{0} {1} - ", "Aktualizowanie", sWyszukujPo);
                         }
-                        if (oParam.WyszykujPoPodstawowymKodzieKreskowym)
+                        if (oTw == null && oParam.WyszykujPoPodstawowymKodzieKreskowym)
                         {
                             // Single throws when no product or more than one product has this
                             // basic barcode. The exception reaches the outer catch, which counts
@@ -426,6 +427,7 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                             doc.Dane.Opis = "Zdjęcie 1";
                             doc.Dane.Szerokosc = zdj.Width;
                             doc.Dane.Wysokosc = zdj.Height;
+                            zdj.Dispose();
                             doc.Dane.Typ = typ;
                             doc.Dane.Rozmiar = dokInfo.Length;
 
@@ -465,6 +467,7 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                             doc.Dane.Opis = "Zdjęcie 2";
                             doc.Dane.Szerokosc = zdj.Width;
                             doc.Dane.Wysokosc = zdj.Height;
+                            zdj.Dispose();
                             doc.Dane.Typ = typ;
                             doc.Dane.Rozmiar = dokInfo.Length;
 
@@ -502,6 +505,7 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                             doc.Dane.Opis = "Zdjęcie 3";
                             doc.Dane.Szerokosc = zdj.Width;
                             doc.Dane.Wysokosc = zdj.Height;
+                            zdj.Dispose();
                             doc.Dane.Typ = typ;
                             doc.Dane.Rozmiar = dokInfo.Length;
 
@@ -539,6 +543,7 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                             doc.Dane.Opis = "Zdjęcie 4";
                             doc.Dane.Szerokosc = zdj.Width;
                             doc.Dane.Wysokosc = zdj.Height;
+                            zdj.Dispose();
                             doc.Dane.Typ = typ;
                             doc.Dane.Rozmiar = dokInfo.Length;
 
@@ -576,6 +581,7 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                             doc.Dane.Opis = "Zdjęcie 5";
                             doc.Dane.Szerokosc = zdj.Width;
                             doc.Dane.Wysokosc = zdj.Height;
+                            zdj.Dispose();
                             doc.Dane.Typ = typ;
                             doc.Dane.Rozmiar = dokInfo.Length;
 
@@ -767,7 +773,7 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                                         {
                                             try
                                             {
-                                                if (pw.JestReferencjaDoSlownika && pw.RodzajSlownika == RodzajSlownikowegoZrodlaDanych.Magazyn)
+                                                if (pw.JestReferencjaDoSlownika && (pw.RodzajSlownika == RodzajSlownikowegoZrodlaDanych.Magazyn || pw.RodzajSlownika == RodzajSlownikowegoZrodlaDanych.SlownikSystemowy))
                                                 {
                                                     bool zrobione = false;
 
@@ -783,7 +789,7 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                                                     {
                                                         if (!zrobione)
                                                         {
-                                                            Guid zapw = zapApwz.PobierzWartosciTypuSlownikSystemowyWalut(result[0]).ToList().Where(x => x.Symbol.ToLower() == result[1].ToLower() || x.Nazwa == result[1].ToLower()).Select(x => x.Id).FirstOrDefault();
+                                                            Guid zapw = zapApwz.PobierzWartosciTypuSlownikSystemowyWalut(result[0]).ToList().Where(x => x.Symbol.ToLower() == result[1].ToLower() || x.Nazwa.ToLower() == result[1].ToLower()).Select(x => x.Id).FirstOrDefault();
                                                             zapApwz.UstawWartoscTypuSlownikSystemowyWalut(result[0], zapw);
                                                             zrobione = true;
                                                         }
@@ -794,7 +800,7 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                                                     {
                                                         if (!zrobione)
                                                         {
-                                                            int zapw = zapApwz.PobierzWartosciTypuSlownikSystemowyRachunkowBankowych(result[0]).ToList().Where(x => x.Opis.ToLower() == result[1].ToLower() && x.Nazwa == result[1].ToLower()).Select(x => x.Id).FirstOrDefault();
+                                                            int zapw = zapApwz.PobierzWartosciTypuSlownikSystemowyRachunkowBankowych(result[0]).ToList().Where(x => x.Opis.ToLower() == result[1].ToLower() || x.Nazwa.ToLower() == result[1].ToLower()).Select(x => x.Id).FirstOrDefault();
                                                             zapApwz.UstawWartoscTypuSlownikSystemowyRachunkowBankowych(result[0], zapw);
                                                             zrobione = true;
                                                         }
@@ -1130,7 +1136,7 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                                     // settings.
                                     oTw.Dane.PodstawowaJednostkaMiaryAsortymentu.Asortyment.PodstawowaJednostkaMiaryAsortymentu.PodstawowyKodKreskowy.Kod = PodstKodKresKod;
                                 }
-                                if (!string.IsNullOrEmpty(PodstKodKresKodDodatkowy))
+                                if (!string.IsNullOrEmpty(PodstKodKresKodDodatkowy) && oTw.Dane.PodstawowaJednostkaMiaryAsortymentu.Asortyment.PodstawowaJednostkaMiaryAsortymentu.KodyKreskowe.Where(k => k.Kod == PodstKodKresKodDodatkowy).FirstOrDefault() == null)
                                 {
                                     oTw.Dane.PodstawowaJednostkaMiaryAsortymentu.Asortyment.PodstawowaJednostkaMiaryAsortymentu.KodyKreskowe.Add(new KodKreskowy() { Kod = PodstKodKresKodDodatkowy });
                                 }
@@ -1308,7 +1314,7 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                                         KodKreskowy kold_kreskowy = new KodKreskowy() { Kod = DodatKodKresKodDodatkowy };
                                         var sprKodKres = jmAsort.PodstawowyKodKreskowy;
                                         var sprKodKresPodst = (sprKodKres != null && sprKodKres.Kod == kold_kreskowy.Kod ? sprKodKres : null);
-                                        if (sprKodKresPodst == null)
+                                        if (sprKodKresPodst == null && jmAsort.KodyKreskowe.Where(k => k.Kod == kold_kreskowy.Kod).FirstOrDefault() == null)
                                         {
                                             jmAsort.KodyKreskowe.Add(kold_kreskowy);
                                         }
@@ -2381,6 +2387,10 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                 string s = string.Format("{0} {1}", ex.Message, ex.StackTrace);
                 sWynik += s;
                 throw new Exception(ex.Message);
+            }
+            finally
+            {
+                if (oTw != null) oTw.Dispose();
             }
             return rezult;
         }

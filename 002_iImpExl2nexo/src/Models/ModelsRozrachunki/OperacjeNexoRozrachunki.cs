@@ -146,10 +146,11 @@ namespace i_ImpExl2nexo.Models.ModelsRozrachunki
                     try
                     {
                         // Matching is an exact, case-sensitive comparison against every
-                        // counterparty's short name.
-                        bIstnieje = iPodmiot.Dane.Wszystkie().Count(z => z.NazwaSkrocona == sPodmiot) > 0 ? true : false;
+                        // counterparty's short name. A miss keeps what an earlier lookup found.
+                        if (iPodmiot.Dane.Wszystkie().Count(z => z.NazwaSkrocona == sPodmiot) > 0)
+                            bIstnieje = true;
                     }
-                    catch { bIstnieje = false; }
+                    catch { }
                 }
                 //szukanie po nip
                 if (iPm.WyszukujPoNIP == true)
@@ -179,18 +180,17 @@ namespace i_ImpExl2nexo.Models.ModelsRozrachunki
 
                         #region AKTUALIZACJA KARTOTEKI
 
-                        // The counterparty is taken from the first enabled mode, in the order
-                        // symbol, name, NIP. This can differ from the lookup that passed the
-                        // existence check above.
+                        // The counterparty is taken from the first enabled mode that finds it, in
+                        // the order symbol, name, NIP.
                         if (iPm.WyszukajPoSymbolu == true)
                         {
                             pm.Dane.Podmiot = NexoHelperClass.Core.NexoHelperClass.Kontrahent_Szukaj(sPodmiot, NexoRozpoznajKontrahentaPo.Symbol);
                         }
-                        else if (iPm.WyszukujPoNazwie == true)
+                        if (pm.Dane.Podmiot == null && iPm.WyszukujPoNazwie == true)
                         {
                             pm.Dane.Podmiot = NexoHelperClass.Core.NexoHelperClass.Kontrahent_Szukaj(sPodmiot, NexoRozpoznajKontrahentaPo.Nazwa);
                         }
-                        else if (iPm.WyszukujPoNIP == true)
+                        if (pm.Dane.Podmiot == null && iPm.WyszukujPoNIP == true)
                         {
                             pm.Dane.Podmiot = NexoHelperClass.Core.NexoHelperClass.Kontrahent_Szukaj(sPodmiot, NexoRozpoznajKontrahentaPo.NIP);
                         }
@@ -305,9 +305,10 @@ namespace i_ImpExl2nexo.Models.ModelsRozrachunki
 
 
             }
-            catch
+            catch (Exception ex)
             {
                 iIlePominieto++;
+                sWynik = sWynik + "Błąd: " + ex.Message;
                 linia++;
             }
             return bWynikSprawdzenia;
