@@ -34,6 +34,7 @@ namespace i_ImpExl2nexo.ModelsStany
                 i_ImpExl2Nexo.Properties.Settings.Default.NieZnalezioneDodawajJakoUj = PC.NieZnalezioneDodawajJakoUj;
                 i_ImpExl2Nexo.Properties.Settings.Default.WyszykujPoSymbolu = PC.WyszukajPoSymbolu;
                 i_ImpExl2Nexo.Properties.Settings.Default.WyszykujPoNazwie = PC.WyszukujPoNazwie;
+                i_ImpExl2Nexo.Properties.Settings.Default.WyszykujPoPodstawowymKodzieKreskowym = PC.WyszykujPoPodstawowymKodzieKreskowym;
                 i_ImpExl2Nexo.Properties.Settings.Default.Save();
             }
             catch

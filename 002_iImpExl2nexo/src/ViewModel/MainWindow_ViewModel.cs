@@ -467,7 +467,7 @@ namespace i_ImpExl2Nexo.ViewModel
                     va.Add(d);
                 }
 
-                ListaTheme = va.Where(x => x.Name != "Crystal").ToList();
+                ListaTheme = va.Where(x => (string)x.Header != "Crystal").ToList();
             }
             catch { }
         }

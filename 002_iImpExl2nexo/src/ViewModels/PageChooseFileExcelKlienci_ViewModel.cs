@@ -278,13 +278,16 @@ namespace i_ImpExl2nexo.ViewModels
                         string sciezka = WybierzSciezkePliku();
                         if (!string.IsNullOrEmpty(sciezka))
                         {
+                            string poprzedniaSciezka = SciezkaDoPliku;
                             SciezkaDoPliku = sciezka;
                             //Uruchomiono dokument, mapuj nazwy kolumn z Excela
                             pm = new PropertyMappingKlient(Settings.Default.SciezkaDoPliku);
                             pm.Owner = (Application.Current.MainWindow);
                             pm.ShowDialog();
                             // If the dialog is cancelled (DialogResult null or false), the
-                            // previous mapping, PM and TablicaDanych are left untouched.
+                            // previous mapping, PM, TablicaDanych and path are left untouched.
+                            if (pm.DialogResult != true)
+                                SciezkaDoPliku = poprzedniaSciezka;
                             if (pm.DialogResult.HasValue)
                             {
                                 if (pm.DialogResult.Value)
@@ -444,9 +447,9 @@ namespace i_ImpExl2nexo.ViewModels
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                MessageBox.Show("Błąd odczytu pliku Excel:\n\n" + ex.Message, "Błąd odczytu pliku Excel", MessageBoxButton.OK, MessageBoxImage.Exclamation);
             }
         }
         /// <summary>
@@ -770,12 +773,14 @@ namespace i_ImpExl2nexo.ViewModels
 
                 //Odczyt z pliku
                 DlaExcel dlaExcel = new DlaExcel();
-                // Any read error is swallowed. TablicaDanych then keeps its previous value, and
-                // the caller still shows the controls.
+                // A read error empties TablicaDanych, so no earlier file's rows stay to be
+                // imported, and goes on to the caller's message.
                 TablicaDanych = dlaExcel.CzytajDane(dlaExcel.GetConnectionString(Settings.Default.SciezkaDoPliku), query);
             }
             catch (Exception)
             {
+                TablicaDanych = null;
+                throw;
             }
         }
 
@@ -796,6 +801,7 @@ namespace i_ImpExl2nexo.ViewModels
                     {
                         // The import runs on a pool thread so the UI thread stays free to redraw
                         // the progress bar while rows are saved.
+                        TrwaWczytywanie = true;
                         await Task.Run(() => FinishAction());
                     }
                     else

@@ -153,9 +153,8 @@ namespace i_ImpExl2nexo.ViewModels
         /// <param name="filepath"></param>
         private void ZaladujListeKolumn(string filepath)
         {
-            // If the sheet yields no DataSet, nothing is assigned. PropertyObject then keeps its
-            // previous value, which is null in the file constructor, and ListaKolumn keeps the
-            // previous sheet's list.
+            // If the sheet yields no DataSet, the list holds only the empty entry, so PropertyObject
+            // is an empty mapping and ListaKolumn drops the previous sheet's list.
             try
             {
                 DlaExcel dlaExcel = new DlaExcel();
@@ -175,6 +174,10 @@ namespace i_ImpExl2nexo.ViewModels
                         columns.Add(dataTableColumns[i].ColumnName);
                     }
                     ListaKolumnExcel = columns;
+                }
+                else
+                {
+                    ListaKolumnExcel = new List<string>() { "" };
                 }
             }
             catch (Exception ex)

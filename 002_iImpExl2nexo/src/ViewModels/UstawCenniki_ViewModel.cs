@@ -68,14 +68,14 @@ namespace i_ImpExl2nexo.ViewModels
                         {
                             Cennik cennik = lstCenniki[i];
                             RadTabItem itm = new RadTabItem();
-                            // The grid name is the list title with spaces turned into underscores,
+                            // The grid's Tag is the list title with spaces turned into underscores,
                             // e.g. "Cennik hurtowy" becomes "Cennik_hurtowy".
                             RadPropertyGrid rpg = new RadPropertyGrid();
                             //tworze nazwe na podstawie tytułu cennika
                             string stKeyName = cennik.Tytul.Replace(" ", "_"); ;
 
                             //Ustawienie stworzonej nazwy
-                            rpg.Name = stKeyName;
+                            rpg.Tag = stKeyName;
                             itm.Header = cennik.Tytul;
                             itm.Content = rpg;
                             lst.Add(itm);

@@ -17,7 +17,7 @@ namespace i_ImpExl2nexo.ViewModels
 {
     /// <summary>
     /// One tab per advanced custom field on Podmiot. Each grid edits a PWObjectKlient, and
-    /// btnZapisz_Click gathers them back into SlPW, keyed by grid name.
+    /// btnZapisz_Click gathers them back into SlPW, keyed by the grid's Tag.
     /// </summary>
     public class UstawZaawansowanePolaWlasneKlient_ViewModel : INotifyPropertyChanged
     {
@@ -68,7 +68,7 @@ namespace i_ImpExl2nexo.ViewModels
 
         /// <summary>
         /// Tabs appear only when Podmiot both supports advanced custom fields and has some defined.
-        /// Any exception leaves TabLista unchanged.
+        /// Any exception is shown and leaves TabLista unchanged.
         /// </summary>
         private void LadujZakladki()
         {
@@ -110,7 +110,7 @@ namespace i_ImpExl2nexo.ViewModels
                                 string stKeyName = daneZPW.Nazwa.Replace(" ", "_");
 
                                 //Ustawienie stworzonej nazwy
-                                rpg.Name = stKeyName;
+                                rpg.Tag = stKeyName;
 
                                 // sprawdzenie czy pole jest w slowniku, jezeli nie wczyta pusty
                                 if (PageSelectPropertyKlient_ViewModel.SlownikPW != null && SprawdzCzyJestWSlowniku(stKeyName))
@@ -129,15 +129,15 @@ namespace i_ImpExl2nexo.ViewModels
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show("Błąd wczytania pól własnych:\n\n" + ex.Message, "Pola własne", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
         /// <summary>
         /// Reads the tabs back from rtc.ItemsSource, which must be a List&lt;RadTabItem&gt; whose
-        /// contents are RadPropertyGrids holding PWObjectKlient. Two grids with the same name make
-        /// Add throw; the catch then leaves SlPW as it was.
+        /// contents are RadPropertyGrids holding PWObjectKlient. Two grids with the same Tag make
+        /// Add throw; the exception is rethrown and SlPW stays as it was.
         /// </summary>
         public void btnZapisz_Click()
         {
@@ -155,7 +155,7 @@ namespace i_ImpExl2nexo.ViewModels
                         for (int i = 0; i < lst.Count; i++)
                         {
                             RadPropertyGrid rpg = (RadPropertyGrid)lst[i].Content;
-                            string stKeyName = rpg.Name;
+                            string stKeyName = (string)rpg.Tag;
                             PWObjectKlient PWO = (PWObjectKlient)rpg.Item;
                             wyn.Add(stKeyName, PWO);
                         }
@@ -167,10 +167,7 @@ namespace i_ImpExl2nexo.ViewModels
                     }
                 }
             }
-            catch
-            {
-
-            }
+            catch (Exception) { throw; }
 
         }
 

@@ -80,7 +80,7 @@ namespace i_ImpExl2nexo.ViewModels
                             {
                                 IZaawansowanePoleWlasne daneZPW = lstZaawansowanePolaWlasne[i];
                                 RadTabItem itm = new RadTabItem();
-                                // The grid name is the field name with spaces turned into
+                                // The grid's Tag is the field name with spaces turned into
                                 // underscores, e.g. "Kolor obudowy" becomes "Kolor_obudowy".
                                 RadPropertyGrid rpg = new RadPropertyGrid();
 
@@ -88,7 +88,7 @@ namespace i_ImpExl2nexo.ViewModels
                                 string stKeyName = daneZPW.Nazwa.Replace(" ", "_");
 
                                 //Ustawienie stworzonej nazwy
-                                rpg.Name = stKeyName;
+                                rpg.Tag = stKeyName;
                                 itm.Header = daneZPW.Nazwa;
                                 itm.Content = rpg;
                                 lst.Add(itm);

@@ -278,6 +278,7 @@ namespace i_ImpExl2nexo.ViewModelsStany
                         string sciezka = WybierzSciezkePliku();
                         if (!string.IsNullOrEmpty(sciezka))
                         {
+                            string poprzedniaSciezka = SciezkaDoPliku;
                             SciezkaDoPliku = sciezka;
 
                             // The dialog takes the path from settings, so SciezkaDoPliku must be
@@ -285,6 +286,9 @@ namespace i_ImpExl2nexo.ViewModelsStany
                             pm = new PropertyMappingStany(Properties.Settings.Default.SciezkaDoPliku);
                             pm.Owner = (ContentControl)Application.Current.MainWindow;
                             pm.ShowDialog();
+                            // A dialog closed without OK puts the previous path back.
+                            if (pm.DialogResult != true)
+                                SciezkaDoPliku = poprzedniaSciezka;
                             if (pm.DialogResult != null)
                             {
                                 if ((bool)pm.DialogResult)
@@ -437,8 +441,9 @@ namespace i_ImpExl2nexo.ViewModelsStany
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show($"Błąd odczytu pliku Excel:\n\n{ex.Message}", "Błąd odczytu pliku Excel", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
         private void radMapowanie_Click(object obj)
@@ -604,7 +609,7 @@ namespace i_ImpExl2nexo.ViewModelsStany
         #endregion
         /// <summary>
         /// Builds the column list from the mapping and reads the Excel file named in settings. Any
-        /// failure is swallowed and leaves TablicaDanych as it was.
+        /// failure empties TablicaDanych and goes to the caller.
         /// </summary>
         private void WyciaganieDanychWgMapingu()
         {
@@ -644,7 +649,8 @@ namespace i_ImpExl2nexo.ViewModelsStany
             }
             catch
             {
-
+                TablicaDanych = null;
+                throw;
             }
         }
         /// <summary>
@@ -659,6 +665,7 @@ namespace i_ImpExl2nexo.ViewModelsStany
                 {
                     if (NexoHelperClass.Core.NexoHelperClass.CzySferaUruchomiona())
                     {
+                        TrwaWczytywanie = true;
                         await Task.Run(() =>
                         {
                             FinishAction();

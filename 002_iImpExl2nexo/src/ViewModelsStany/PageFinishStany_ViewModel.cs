@@ -202,8 +202,8 @@ namespace i_ImpExl2nexo.ViewModelsStany
         }
         /// <summary>
         /// Same column list as the file page, but SELECT has no trailing space: mapping Symbol to
-        /// Indeks gives SELECT[Indeks] as [Symbol]. Called from the constructor, a failure leaves
-        /// TablicaDanych null.
+        /// Indeks gives SELECT[Indeks] as [Symbol]. Called from the constructor, a failure is shown
+        /// and leaves TablicaDanych null.
         /// </summary>
         private void WyciaganieDanychWgMapingu()
         {
@@ -236,9 +236,9 @@ namespace i_ImpExl2nexo.ViewModelsStany
                     TablicaDanych = TopDataRow(TablicaDanych, 5);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-
+                MessageBox.Show("Błąd odczytu pliku Excel:\n\n" + ex.Message, "Błąd odczytu pliku Excel", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
         /// <summary>
@@ -253,6 +253,7 @@ namespace i_ImpExl2nexo.ViewModelsStany
                 {
                     if (NexoHelperClass.Core.NexoHelperClass.CzySferaUruchomiona())
                     {
+                        TrwaWczytywanie = true;
                         await Task.Run(() =>
                         {
                             FinishAction();

@@ -28,10 +28,17 @@ namespace i_ImpExl2nexo.Views
 
         private void RadButton_Click(object sender, RoutedEventArgs e)
         {
-            vm.btnZapisz_Click();
-            SlownikPW = vm.SlPW;
-            this.DialogResult = true;
-            this.Close();
+            try
+            {
+                vm.btnZapisz_Click();
+                SlownikPW = vm.SlPW;
+                this.DialogResult = true;
+                this.Close();
+            }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show("Błąd zapisu pól własnych:\n\n" + ex.Message, "Pola własne", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
     }
 }

@@ -249,6 +249,7 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                             // Must come before the dialog below is created, because the dialog and
                             // WyciaganieDanychWgMapingu read the path from the settings, not from
                             // this property.
+                            string poprzedniaSciezka = this.SciezkaDoPliku;
                             this.SciezkaDoPliku = sciezka;
                             // Price list and PW mappings from a previously chosen file are
                             // dropped, so their columns are not added to the SELECT built for the
@@ -262,8 +263,10 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                             pm.ShowDialog();
 
 
-                            // When the dialog is closed without acceptance, PM, MappingColumns and
-                            // TablicaDanych keep their previous values.
+                            // When the dialog is closed without acceptance, PM, MappingColumns,
+                            // TablicaDanych and the path keep their previous values.
+                            if (pm.DialogResult != true)
+                                this.SciezkaDoPliku = poprzedniaSciezka;
                             if (pm.DialogResult.HasValue)
                             {
                                 if (pm.DialogResult.Value)
@@ -426,8 +429,10 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd odczytu pliku Excel:\n\n" + ex.Message, "Błąd odczytu pliku Excel", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
 
         private void radMapowanie_Click(object obj)
@@ -600,8 +605,7 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
         /// <summary>
         /// Builds the Excel SELECT from the mapping. Each non-empty property value is an Excel
         /// column name, aliased as the property name. A property P holding column C yields "[C] as
-        /// [P]". The result replaces TablicaDanych only if the whole method succeeds. Otherwise the
-        /// previous table stays.
+        /// [P]". On any failure TablicaDanych is emptied and the error goes to the caller.
         /// </summary>
         private void WyciaganieDanychWgMapingu()
         {
@@ -767,8 +771,8 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                     { }
                 }
 
-                // This group has no inner try. An exception here ends the whole method and leaves
-                // TablicaDanych unchanged.
+                // This group has no inner try. An exception here ends the whole method and empties
+                // TablicaDanych.
                 if (PageSelectPropertyAsortymenty_ViewModel.SlownikPW != null && PageSelectPropertyAsortymenty_ViewModel.SlownikPW.Count > 0)
                 {
                     for (int i = 0; i < PageSelectPropertyAsortymenty_ViewModel.SlownikPW.Count; i++)
@@ -793,7 +797,10 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                 TablicaDanych = du.CzytajDane(du.GetConnectionString(Properties.Settings.Default.SciezkaDoPliku), strSelect);
             }
             catch
-            { }
+            {
+                TablicaDanych = null;
+                throw;
+            }
         }
         #endregion
 
@@ -810,6 +817,7 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                 {
                     if (NexoHelperClass.Core.NexoHelperClass.CzySferaUruchomiona())
                     {
+                        this.TrwaWczytywanie = true;
                         await Task.Run(() =>
                         {
                             FinishAction();

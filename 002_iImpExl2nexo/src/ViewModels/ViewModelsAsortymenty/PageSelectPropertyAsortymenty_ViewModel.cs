@@ -101,7 +101,7 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
             UstawPW= new RelayCommand(UstawPW_Click);
 
             // Must run before UstawMapowanie, which reads ListaKolumn. If the file gives no
-            // DataSet, ListaKolumn keeps its earlier value.
+            // DataSet, ListaKolumn holds only the empty entry.
             ZaladujListeKolumn(filepath);
 
             UstawMapowanie();
@@ -150,6 +150,10 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                     }
 
                     ListaKolumnExcel = listaKolumn;
+                }
+                else
+                {
+                    ListaKolumnExcel = new List<string>() { "" };
                 }
             }
             catch (Exception ex)

@@ -70,11 +70,11 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                                 RadPropertyGrid rpg = new RadPropertyGrid();
 
                                 // Spaces become underscores, and the result is both the grid's
-                                // Name and the dictionary key. For example, the title "Cena A" is
+                                // Tag and the dictionary key. For example, the title "Cena A" is
                                 // stored under "Cena_A".
                                 string nazwapola = polaW.Tytul.Replace(" ", "_");
 
-                                rpg.Name = nazwapola;
+                                rpg.Tag = nazwapola;
 
                                 // Settings saved earlier for this price list are reused when
                                 // present and non-null; otherwise the grid starts with a new
@@ -120,7 +120,7 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                             {
                                 RadPropertyGrid RPG = (RadPropertyGrid)itema[i].Content;
 
-                                string key = RPG.Name;
+                                string key = (string)RPG.Tag;
                                 CennikObject val = (CennikObject)RPG.Item;
 
                                 // Keys must be unique. Two titles that become equal after the

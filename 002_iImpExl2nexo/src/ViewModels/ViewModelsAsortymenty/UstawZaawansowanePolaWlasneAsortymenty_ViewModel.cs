@@ -83,11 +83,11 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                                     RadTabItem rtbi = new RadTabItem();
                                     RadPropertyGrid rpg = new RadPropertyGrid();
 
-                                    // Spaces become underscores; this name is the grid's Name and
+                                    // Spaces become underscores; this name is the grid's Tag and
                                     // the key in SlownikPW.
                                     string nazwapola = polaW.Nazwa.Replace(" ", "_");
 
-                                    rpg.Name = nazwapola;
+                                    rpg.Tag = nazwapola;
 
                                     // A saved PWObject is reused only when the dictionary exists
                                     // and has a non-null entry under this name; otherwise a new
@@ -132,11 +132,11 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                             {
                                 RadPropertyGrid RPG = (RadPropertyGrid)itema[i].Content;
 
-                                string key = RPG.Name;
+                                string key = (string)RPG.Tag;
                                 PWObject val = (PWObject)RPG.Item;
 
-                                // A duplicate key makes Add throw, and the catch below then leaves
-                                // the earlier dictionary in place.
+                                // A duplicate key makes Add throw; the exception is rethrown and
+                                // the earlier dictionary stays in place.
                                 dic.Add(key, val);
                             }
 
@@ -149,7 +149,7 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsAsortymenty
                     }
                 }
             }
-            catch { }
+            catch(Exception) { throw; }
         }
 
         /// <summary>

@@ -217,14 +217,17 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
                         string stSciezkaPliku = WybierzSciezkePliku();
                         if (!String.IsNullOrEmpty(stSciezkaPliku))
                         {
+                            string stPoprzedniaSciezka = SciezkaDoPliku;
                             SciezkaDoPliku = stSciezkaPliku;
 
                             pm = new PropertyMappingRozrachunki(Properties.Settings.Default.SciezkaDoPliku);
 
                             pm.Owner = (ContentControl)System.Windows.Application.Current.MainWindow;
                             pm.ShowDialog();
-                            // Cancelling or closing the dialog keeps the previous mapping and
-                            // data.
+                            // Cancelling or closing the dialog keeps the previous mapping, data
+                            // and path.
+                            if (pm.DialogResult != true)
+                                SciezkaDoPliku = stPoprzedniaSciezka;
                             if (pm.DialogResult.HasValue)
                             {
                                 if (pm.DialogResult.Value)
@@ -373,8 +376,13 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
                     }
                 }
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Błąd odczytu pliku Excel:\n\n" + ex.Message,
+                        "Błąd odczytu pliku Excel",
+                        MessageBoxButton.OK,
+                        MessageBoxImage.Warning);
+            }
 
         }
         private void radMapowanie_Click(object obj)
@@ -569,11 +577,13 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
                     }
                 }
                 DlaExcel de = new DlaExcel();
-                // If reading fails, TablicaDanych keeps its earlier value.
+                // If reading fails, TablicaDanych is emptied and the error goes to the caller.
                 TablicaDanych = de.CzytajDane(de.GetConnectionString(Properties.Settings.Default.SciezkaDoPliku), stQuery);
             }
             catch
             {
+                TablicaDanych = null;
+                throw;
             }
         }
         /// <summary>
@@ -591,6 +601,7 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
                     {
 
 
+                        TrwaWczytywanie = true;
                         await Task.Run(() => { FinishAction(); });
                     }
                     else

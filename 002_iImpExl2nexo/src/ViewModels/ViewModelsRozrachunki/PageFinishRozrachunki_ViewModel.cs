@@ -223,6 +223,7 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
                 }
 
                 // Runs on the thread pool so the window stays responsive while rows are written.
+                TrwaWczytywanie = true;
                 await Task.Run(() => FinishAction());
             }
             catch

@@ -116,7 +116,8 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
                 DlaExcel klasaExcel = new DlaExcel();
                 string connstring = klasaExcel.GetConnectionString(filepath);
                 System.Data.DataSet dane = klasaExcel.CzytajKolumnyExcel(connstring);
-                // When nothing is read, the column list and the mapping are left as they were.
+                // When nothing is read, the list holds only the blank entry, so neither this page
+                // nor auto-mapping uses the columns of a file loaded earlier.
                 if (dane != null)
                 {
                     // Only the first table's columns are offered.
@@ -130,6 +131,10 @@ namespace i_ImpExl2nexo.ViewModels.ViewModelsRozrachunki
                         listaCol.Add(cols[i].ColumnName);
 
                     ListaKolumnExcel = listaCol;
+                }
+                else
+                {
+                    ListaKolumnExcel = new List<string> { "" };
                 }
             }
             catch (Exception e)

@@ -32,7 +32,7 @@ namespace i_ImpExl2nexo.Views.ViewsAsortymenty
         }
 
         /// <summary>
-        /// If btnZapisz_Click throws, the exception is swallowed, the window stays open and
+        /// If btnZapisz_Click throws, the error is shown, the window stays open and
         /// DialogResult stays unset.
         /// </summary>
         private void RadButton_Click(object sender, RoutedEventArgs e)
@@ -44,7 +44,10 @@ namespace i_ImpExl2nexo.Views.ViewsAsortymenty
                 this.DialogResult = true;
                 this.Close();
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show("Błąd zapisu cenników:\n\n" + ex.Message, "Cenniki", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
 
         }
     }

@@ -32,7 +32,7 @@ namespace i_ImpExl2nexo.Views.ViewsAsortymenty
         }
 
         /// <summary>
-        /// Any exception from btnZapisz_Click is swallowed, so the window stays open without a
+        /// Any exception from btnZapisz_Click is shown, and the window stays open without a
         /// DialogResult.
         /// </summary>
         private void RadButton_Click(object sender, RoutedEventArgs e)
@@ -44,7 +44,10 @@ namespace i_ImpExl2nexo.Views.ViewsAsortymenty
                 this.DialogResult = true;
                 this.Close();
             }
-            catch { }
+            catch (System.Exception ex)
+            {
+                MessageBox.Show("Błąd zapisu pól własnych:\n\n" + ex.Message, "Pola własne", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
 
         }
     }

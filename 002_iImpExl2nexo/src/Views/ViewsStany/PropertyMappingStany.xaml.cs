@@ -113,8 +113,6 @@ namespace i_ImpExl2nexo.ViewsStany
         private void RadButton_Click(object sender, RoutedEventArgs e)
         {
             UstawParametry();
-            // ZapiszParametry nie zapisuje wyszukiwania po kodzie kreskowym, które DajParametry czyta.
-            i_ImpExl2Nexo.Properties.Settings.Default.WyszykujPoPodstawowymKodzieKreskowym = _param.WyszykujPoPodstawowymKodzieKreskowym;
             ParametryClassStany.ZapiszParametry(_param);
         }
     }
