@@ -69,6 +69,8 @@ namespace NexoHelperClass.Core
             if (idAsortymentu > 0)
             {
                 Asortyment asortyment = Sfera.PodajObiektTypu<IAsortymenty>().Dane.Wszystkie().Where(a => a.Id == idAsortymentu).FirstOrDefault();
+                if (asortyment == null)
+                    throw ExBrakTowaru;
                 // Quantity is counted in the product's sales unit.
                 var pozycjaDokumentu = Zamowienie.Pozycje.Dodaj(asortyment, ilosc, asortyment.JednostkaSprzedazy);
 
@@ -427,8 +429,8 @@ namespace NexoHelperClass.Core
                         var podmiotyList = pp.Dane.Wszystkie().ToList();
 
                         // Compares the custom field's text form exactly with the phrase and
-                        // returns the first match from the full list.
-                        return podmiotyList.Where(p => p.PolaWlasneAdv2.PobierzWartoscPola(rozpoznajPo).ToString() == fraza).FirstOrDefault();
+                        // returns the first match from the full list. An empty field reads as "".
+                        return podmiotyList.Where(p => Convert.ToString(p.PolaWlasneAdv2.PobierzWartoscPola(rozpoznajPo)) == fraza).FirstOrDefault();
                     }
             }
 

@@ -46,8 +46,10 @@ namespace NexoHelperClass.Core
                 {
                     //Bierzemy dostęp do funkcji Logistycznych.
                     var _SprzedazLogistyka = sfera.PodajObiektTypu<IDokumentySprzedazy>();
-                    var _sDok = _SprzedazLogistyka.Dane.Wszystkie().Where(dok => dok.Id == id_dok).FirstOrDefault();
+                    var _sDok = _SprzedazLogistyka.Dane.Wszystkie().Where(dok => dok.Id == id_dok && dok.Symbol == sTyp).FirstOrDefault();
                     //Pobieramy zaawansowane pola dodatkowe danego dokumentu...
+                    // The document must be of the kind sTyp (e.g. FS, PA); an id of another kind
+                    // is not found and gives "".
                     if (_sDok != null)
                     {
                         var _sPW = _sDok.PobierzEncjeZaawansowanychPolWlasnych();
@@ -75,7 +77,7 @@ namespace NexoHelperClass.Core
                 {
                     //Bierzemy dostęp do funkcji Logistycznych.
                     var _SprzedazLogistyka = Sfera.PodajObiektTypu<IDokumentySprzedazy>();
-                    var _sDok = _SprzedazLogistyka.Dane.Wszystkie().Where(dok => dok.Id == id_dok).FirstOrDefault();
+                    var _sDok = _SprzedazLogistyka.Dane.Wszystkie().Where(dok => dok.Id == id_dok && dok.Symbol == sTyp).FirstOrDefault();
                     //Pobieramy zaawansowane pola dodatkowe danego dokumentu...
                     if (_sDok != null)
                     {
@@ -111,9 +113,9 @@ namespace NexoHelperClass.Core
                 {
                     //Bierzemy dostęp do funkcji Logistycznych.
                     var _SprzedazLogistyka = sfera.PodajObiektTypu<IDokumentySprzedazy>();
-                    // The record is found by id through a query, then opened with Znajdz as an
-                    // editable object so it can be saved.
-                    var _oDok = _SprzedazLogistyka.Znajdz(_SprzedazLogistyka.Dane.Wszystkie().Where(dok => dok.Id == id_dok).FirstOrDefault());
+                    // The record is found by id and kind (sTyp) through a query, then opened with
+                    // Znajdz as an editable object so it can be saved.
+                    var _oDok = _SprzedazLogistyka.Znajdz(_SprzedazLogistyka.Dane.Wszystkie().Where(dok => dok.Id == id_dok && dok.Symbol == sTyp).FirstOrDefault());
                     // When no object is opened, nothing is written and the result stays false.
                     if (_oDok != null)
                     {
@@ -145,7 +147,7 @@ namespace NexoHelperClass.Core
                 {
                     //Bierzemy dostęp do funkcji Logistycznych.
                     var _SprzedazLogistyka = Sfera.PodajObiektTypu<IDokumentySprzedazy>();
-                    var _oDok = _SprzedazLogistyka.Znajdz(_SprzedazLogistyka.Dane.Wszystkie().Where(dok => dok.Id == id_dok).FirstOrDefault());
+                    var _oDok = _SprzedazLogistyka.Znajdz(_SprzedazLogistyka.Dane.Wszystkie().Where(dok => dok.Id == id_dok && dok.Symbol == sTyp).FirstOrDefault());
                     if (_oDok != null)
                     {
                         //Ustawiamy wartość tego dodatkowego pola dokumentu...

@@ -216,8 +216,8 @@ namespace NexoHelperClass.Core
 					{
 						List<Magazyn> magazyny = asoPW2Accessor.PobierzWartosciTypuSlownikSystemowyMagazynow(nazwa_pw).ToList();
 						// Matches the warehouse by name or symbol, ignoring case. When nothing
-						// matches, FirstOrDefault yields 0 and that id is still passed on.
-						int idMagazynu = magazyny.Where(x => x.Nazwa.ToLower() == wartosc.ToLower() || x.Symbol.ToLower() == wartosc.ToLower()).Select(x => x.Id).FirstOrDefault();
+						// matches, First throws, so nothing is written and sukces stays false.
+						int idMagazynu = magazyny.Where(x => x.Nazwa.ToLower() == wartosc.ToLower() || x.Symbol.ToLower() == wartosc.ToLower()).Select(x => x.Id).First();
 						asoPW2Accessor.UstawWartoscTypuSlownikSystemowyMagazynow(nazwa_pw, idMagazynu);
 						sukces = true;
 					}
@@ -229,7 +229,7 @@ namespace NexoHelperClass.Core
 						if (!sukces)
 						{
 							List<Waluta> waluty = asoPW2Accessor.PobierzWartosciTypuSlownikSystemowyWalut(nazwa_pw).ToList();
-							Guid idWaluty = waluty.Where(x => x.Symbol.ToLower() == wartosc.ToLower() || x.Nazwa.ToLower() == wartosc.ToLower()).Select(x => x.Id).FirstOrDefault();
+							Guid idWaluty = waluty.Where(x => x.Symbol.ToLower() == wartosc.ToLower() || x.Nazwa.ToLower() == wartosc.ToLower()).Select(x => x.Id).First();
 							asoPW2Accessor.UstawWartoscTypuSlownikSystemowyWalut(nazwa_pw, idWaluty);
 							sukces = true;
 						}
@@ -242,7 +242,7 @@ namespace NexoHelperClass.Core
 						if (!sukces)
 						{
 							List<RachunekBankowy> rachunki_bankowe = asoPW2Accessor.PobierzWartosciTypuSlownikSystemowyRachunkowBankowych(nazwa_pw).ToList();
-							int id_rachunku_bankowego = rachunki_bankowe.Where(x => x.Opis.ToLower() == wartosc.ToLower() || x.Nazwa.ToLower() == wartosc.ToLower()).Select(x => x.Id).FirstOrDefault();
+							int id_rachunku_bankowego = rachunki_bankowe.Where(x => x.Opis.ToLower() == wartosc.ToLower() || x.Nazwa.ToLower() == wartosc.ToLower()).Select(x => x.Id).First();
 							asoPW2Accessor.UstawWartoscTypuSlownikSystemowyRachunkowBankowych(nazwa_pw, id_rachunku_bankowego);
 							sukces = true;
 						}
@@ -258,7 +258,7 @@ namespace NexoHelperClass.Core
 					try
 					{
 						List<ElementSlownikowegoZrodlaDanych<int>> typySlownikWlasny = asoPW2Accessor.PobierzWartosciTypuSlownikWlasny(nazwa_pw, true).ToList();
-						int Dodaj = typySlownikWlasny.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).FirstOrDefault();
+						int Dodaj = typySlownikWlasny.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).First();
 						asoPW2Accessor.UstawWartoscTypuSlownikWlasny(nazwa_pw, Dodaj);
 						sukces = true;
 					}
@@ -275,9 +275,9 @@ namespace NexoHelperClass.Core
 						if (!sukces)
 						{
 							List<ElementSlownikowegoZrodlaDanych<Guid>> typySlownikWlasnyGuid = asoPW2Accessor.PobierzWartosciTypuSlownikWlasnySqlByGuid(nazwa_pw, true).ToList();
-							// Value comparison ignores case. When nothing matches, the key is
-							// Guid.Empty.
-							Guid DodajGuid = typySlownikWlasnyGuid.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).FirstOrDefault();
+							// Value comparison ignores case. When nothing matches, First throws and
+							// the int keys are tried.
+							Guid DodajGuid = typySlownikWlasnyGuid.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).First();
 							asoPW2Accessor.UstawWartoscTypuSlownikWlasnySqlByGuid(nazwa_pw, DodajGuid);
 							sukces = true;
 						}
@@ -288,7 +288,7 @@ namespace NexoHelperClass.Core
 						if (!sukces)
 						{
 							List<ElementSlownikowegoZrodlaDanych<int>> typySlownikWlasnyInt = asoPW2Accessor.PobierzWartosciTypuSlownikWlasnySqlByInt(nazwa_pw, true).ToList();
-							int DodajInt = typySlownikWlasnyInt.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).FirstOrDefault();
+							int DodajInt = typySlownikWlasnyInt.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).First();
 							asoPW2Accessor.UstawWartoscTypuSlownikWlasnySqlByInt(nazwa_pw, DodajInt);
 							sukces = true;
 						}
@@ -308,10 +308,10 @@ namespace NexoHelperClass.Core
 				//Dodawanie wartosci do liczby rzeczywistej
 				else if (sprawdz.Typ == TypSkalarnyZaawansowanegoPolaWlasnego.LiczbaRzeczywista)
 				{
-					// Dots become commas before parsing with the current culture, so "12.5" is
-					// read as "12,5". A string that cannot be parsed throws and the result is
-					// false.
-					asoPW2Accessor.UstawWartoscTypuLiczbaRzeczywista(nazwa_pw, Convert.ToDecimal(wartosc.Replace(".", ",")));
+					// Commas become dots before parsing with the invariant culture, so "12,5" and
+					// "12.5" are both read as 12.5 whatever the current culture. A string that
+					// cannot be parsed throws and the result is false.
+					asoPW2Accessor.UstawWartoscTypuLiczbaRzeczywista(nazwa_pw, Convert.ToDecimal(wartosc.Replace(",", "."), System.Globalization.CultureInfo.InvariantCulture));
 					sukces = true;
 				}
 				else if (sprawdz.Typ == TypSkalarnyZaawansowanegoPolaWlasnego.LiczbaCalkowita)

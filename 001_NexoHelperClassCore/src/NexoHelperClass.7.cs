@@ -145,12 +145,13 @@ namespace NexoHelperClass.Core
                     }
                 }
             }
-            catch
+            catch (System.Exception ex)
             {
+                error = ex.Message;
             }
-            // False with an empty error means the id was not found, the document is not a ZK,
-            // zrealizuj is not one of FS, PA, PAi, WZ, WZv or RW, or an exception was swallowed.
-            // False with text means the save failed.
+            // False with an empty error means the id was not found, the document is not a ZK, or
+            // zrealizuj is not one of FS, PA, PAi, WZ, WZv or RW. False with text means the save
+            // failed or an exception was thrown.
             return ret;
         }
 
@@ -280,12 +281,13 @@ namespace NexoHelperClass.Core
                     }
                 }
             }
-            catch
+            catch (System.Exception ex)
             {
+                error = ex.Message;
             }
-            // False with an empty error means the id was not found, the document is not a ZD,
-            // zrealizuj is not a handled option, or an exception was swallowed. False with text
-            // means the save failed.
+            // False with an empty error means the id was not found, the document is not a ZD, or
+            // zrealizuj is not a handled option. False with text means the save failed or an
+            // exception was thrown.
             return ret;
         }
 
@@ -367,12 +369,13 @@ namespace NexoHelperClass.Core
                     }
                 }
             }
-            catch
+            catch (System.Exception ex)
             {
+                error = ex.Message;
             }
-            // -1 with an empty error means the id was not found, the document is not a WZ,
-            // zrealizuj is not FS, PA or PAi, or an exception was swallowed. -1 with text means
-            // the save failed.
+            // -1 with an empty error means the id was not found, the document is not a WZ, or
+            // zrealizuj is not FS, PA or PAi. -1 with text means the save failed or an exception
+            // was thrown.
             return ret;
         }
 
@@ -440,12 +443,13 @@ namespace NexoHelperClass.Core
                     }
                 }
             }
-            catch
+            catch (System.Exception ex)
             {
+                error = ex.Message;
             }
-            // -1 with an empty error means the id was not found, the document is not a PZ,
-            // zrealizuj is not FZ or RR, or an exception was swallowed. -1 with text means the
-            // save failed.
+            // -1 with an empty error means the id was not found, the document is not a PZ, or
+            // zrealizuj is not FZ or RR. -1 with text means the save failed or an exception was
+            // thrown.
             return ret;
         }
     }

@@ -17,9 +17,9 @@ namespace NexoHelperClass.Core
         {
             // Inicjujemy zmienne.
             int ret = -1;
-            // The error text starts empty and is only filled when a save fails. A missing
-            // document, an id that is not a customer order, an unhandled value of zrealizuj or an
-            // exception caught below all return -1 with an empty error. Callers should test the
+            // The error text starts empty and is only filled when a save fails or an exception is
+            // caught below. A missing document, an id that is not a customer order or an
+            // unhandled value of zrealizuj return -1 with an empty error. Callers should test the
             // returned id rather than the error text.
             error = "";
             // Wyszukaj dokument.
@@ -178,7 +178,7 @@ namespace NexoHelperClass.Core
                     }
                 }
             }
-            catch (Exception e) { /* Nie ma potrzeby przechwytywać tutaj wyjątku */ }
+            catch (Exception e) { error = e.Message; }
             // Zwróć wynik.
             return ret;
         }
@@ -192,7 +192,7 @@ namespace NexoHelperClass.Core
             // Inicjujemy zmienne.
             int ret = -1;
             // As in the customer-order method, -1 with an empty error covers a missing document, a
-            // non-supplier order, an unhandled value and any exception caught below.
+            // non-supplier order and an unhandled value; an exception caught below fills error.
             error = "";
             // Wyszukaj dokument.
             try
@@ -341,7 +341,7 @@ namespace NexoHelperClass.Core
                     }
                 }
             }
-            catch (Exception e) { /* Nie ma potrzeby przechwytywać tutaj wyjątku */ }
+            catch (Exception e) { error = e.Message; }
             // Zwróć wynik.
             return ret;
         }

@@ -123,25 +123,28 @@ namespace NexoHelperClass.Core
             else throw ExBrakSfery;
         }                
         /// <summary>
-        /// The first login attempt is retried once if it throws. A second attempt that returns
-        /// false becomes an ArgumentException. Any failure here disposes and clears the session.
+        /// The first login attempt is retried once if it throws. An attempt that returns false
+        /// becomes an ArgumentException and, as in the string overload, keeps the session so the
+        /// caller can retry. Any other failure here disposes and clears the session.
         /// </summary>
         public static bool ZalogujOperatoraSfery(Guid sLogin, string sLoginPassword)
         {
             if (Sfera != null)
             {
+                bool potwierdzenieLogowania = true;
                 try
                 {
                     try
                     {
-                        Sfera.ZalogujOperatora(sLogin, sLoginPassword);
+                        potwierdzenieLogowania = Sfera.ZalogujOperatora(sLogin, sLoginPassword);
                     }
                     catch
                     {
-                        if (!Sfera.ZalogujOperatora(sLogin, sLoginPassword))
-                        {
-                            throw new ArgumentException("Nieprawidłowa login lub hasło użytkownika.");
-                        }
+                        potwierdzenieLogowania = Sfera.ZalogujOperatora(sLogin, sLoginPassword);
+                    }
+                    if (!potwierdzenieLogowania)
+                    {
+                        throw new ArgumentException("Nieprawidłowa login lub hasło użytkownika.");
                     }
                     PrzygotujPoUruchomieniu();
                     bZalogowano = true;
@@ -149,8 +152,11 @@ namespace NexoHelperClass.Core
                 }
                 catch (Exception ex)
                 {
-                    Sfera.Dispose();
-                    Sfera = null;
+                    if (potwierdzenieLogowania)
+                    {
+                        Sfera.Dispose();
+                        Sfera = null;
+                    }
                     throw ex;
                 }
             }
@@ -158,8 +164,8 @@ namespace NexoHelperClass.Core
         }                
 
         /// <summary>
-        /// This closes the SQL connection and drops the handle. Errors are swallowed so it can run
-        /// before every start, even on a broken session.
+        /// This closes the SQL connection, disposes the handle and drops it. Errors are swallowed so
+        /// it can run before every start, even on a broken session.
         /// </summary>
         public static void ZakonczSfere()
         {
@@ -170,6 +176,7 @@ namespace NexoHelperClass.Core
                     if (Sfera != null)
                     {
                         Sfera.PodajPolaczenie().Close();
+                        Sfera.Dispose();
                         Sfera = null;
                     }
                 }
@@ -332,7 +339,7 @@ namespace NexoHelperClass.Core
                     else
                     {
                         stawkaVat.WypiszBledy();
-                        warningi_DodawaniaProduktow = "Błąd przy tworzeniu Stawka Vat Sprzedaży (" + _vat + ") - " + Rozszerzenia.getBledy();
+                        warningi_DodawaniaProduktow += "Błąd przy tworzeniu Stawka Vat Sprzedaży (" + _vat + ") - " + Rozszerzenia.getBledy() + "\n";
                         Rozszerzenia.bledy = null;
 
                     }
@@ -342,7 +349,7 @@ namespace NexoHelperClass.Core
                     // If creating the rate throws, the sale rate falls back to the default 23%
                     // entry. The purchase rate is left unchanged on this path.
                     towar.Dane.StawkaVatSprzedaz = stawkiVat.DaneDomyslne.Stawka23;
-                    warningi_DodawaniaProduktow = "Nie udało się odczytać poprawnie wartości stawki VAT "+_vat+", ustawiono domyślną.\n";
+                    warningi_DodawaniaProduktow += "Nie udało się odczytać poprawnie wartości stawki VAT "+_vat+", ustawiono domyślną.\n";
                 }
             }
         }

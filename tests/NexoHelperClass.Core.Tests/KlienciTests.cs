@@ -22,6 +22,7 @@ namespace NexoHelperClass.Core.Tests
             Nexo.Dodaj(Nexo.M<IZaawansowanePolaWlasne>().Utworz(), p => { p.TypEncji = typeof(Podmiot); p.Nazwa = "Kod"; });
             NexoHelperClass.AccessorPolWlasnychPodmiot(acme).UstawWartoscTypuTekst("Kod", "K-1");
             NexoHelperClass.AccessorPolWlasnychPodmiot(jan).UstawWartoscTypuTekst("Kod", "K-2");
+            Nexo.Firma("BEZ", "Bez kodu");
 
             Assert.Same(acme, NexoHelperClass.Kontrahent_Szukaj("ACME", NexoRozpoznajKontrahentaPo.Symbol));
             Assert.Same(acme, NexoHelperClass.Kontrahent_Szukaj("Acme Sp. z o.o.", NexoRozpoznajKontrahentaPo.Nazwa));
@@ -31,6 +32,7 @@ namespace NexoHelperClass.Core.Tests
             Assert.Same(acme, NexoHelperClass.Kontrahent_Szukaj("123456785", "REGON"));
             Assert.Same(acme, NexoHelperClass.Kontrahent_Szukaj("Acme", "nazwa"));
             Assert.Same(jan, NexoHelperClass.Kontrahent_Szukaj("K-2", "Kod"));
+            Assert.Null(NexoHelperClass.Kontrahent_Szukaj("K-3", "Kod"));
             Assert.Same(jan, NexoHelperClass.Kontrahent_Szukaj("K-2", "Kod", true));
             Assert.Same(jan, NexoHelperClass.Kontrahent_Szukaj("jan"));
             Assert.Same(acme, NexoHelperClass.Kontrahent_Szukaj("1234563218"));

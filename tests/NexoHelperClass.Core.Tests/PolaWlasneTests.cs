@@ -35,6 +35,9 @@ namespace NexoHelperClass.Core.Tests
             Assert.True(NexoHelperClass.UstawZaawansowanePoleWlasneDokumenty(fs, "Uwagi", "ostrożnie", TypDokumentuNexo.DokumentDS));
             Assert.True(NexoHelperClass.UstawZaawansowanePoleWlasneDokumenty(fs, "Paczki", "3", TypDokumentuNexo.DokumentDS));
             Assert.Equal("ostrożnie", NexoHelperClass.Dokument_PobierzPW(fs, "FS", "Uwagi"));
+            // The kind given must be the document's own: the invoice is no receipt (PA).
+            Assert.Equal("", NexoHelperClass.Dokument_PobierzPW(fs, "PA", "Uwagi"));
+            Assert.False(NexoHelperClass.Dokument_UstawPW(fs, "PA", "Uwagi", "pilne"));
             Assert.True(NexoHelperClass.Dokument_UstawPW(fs, "FS", "Uwagi", "pilne"));
             Assert.Equal("pilne", NexoHelperClass.Dokument_PobierzPW(NexoHelperClass.Sfera, fs, "FS", "Uwagi"));
             Assert.Equal("3", NexoHelperClass.Dokument_PobierzPW(fs, "FS", "Paczki"));

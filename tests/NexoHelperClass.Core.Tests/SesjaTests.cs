@@ -14,6 +14,9 @@ namespace NexoHelperClass.Core.Tests
             Assert.True(NexoHelperClass.CzySferaUruchomiona());
             var jan = Nexo.Dodaj(Nexo.M<IUzytkownicy>().Utworz(), u => { u.Login = "jan"; u.Haslo = "tajne"; });
 
+            // A wrong password by Guid is refused too, and the session is kept.
+            Assert.Throws<ArgumentException>(() => NexoHelperClass.ZalogujOperatoraSfery(jan.Id, "zle"));
+            Assert.True(NexoHelperClass.CzySferaUruchomiona());
             Assert.True(NexoHelperClass.ZalogujOperatoraSfery(jan.Id, "tajne"));
             Assert.True(NexoHelperClass.bZalogowano);
 
@@ -23,8 +26,11 @@ namespace NexoHelperClass.Core.Tests
             Assert.True(NexoHelperClass.CzySferaUruchomiona());
             Assert.True(NexoHelperClass.ZalogujOperatoraSfery("jan", "tajne"));
 
+            // Ending the session disposes its handle.
+            var uchwyt = NexoHelperClass.Sfera;
             NexoHelperClass.ZakonczSfere();
             Assert.False(NexoHelperClass.CzySferaUruchomiona());
+            Assert.Throws<ObjectDisposedException>(() => uchwyt.PodajObiektTypu<IUzytkownicy>());
         }
 
         [Fact]
