@@ -317,7 +317,7 @@ namespace NexoHelperClass.Core
                                 if (zmien_status)
                                 {
                                     IStatusyDokumentowDaneDomyslne statusy = Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                                    zamowienie_od_klienta.Dane.StatusDokumentu = statusy.Przychod_PrzyjetyTowar;
+                                    zamowienie_od_klienta.Dane.StatusDokumentu = statusy.Rozchod_WydanyTowar;
                                 }
 
                                 IDokumentZRozbiciem documentWithBreakdown = (IDokumentZRozbiciem)zamowienie_od_klienta;
@@ -327,8 +327,14 @@ namespace NexoHelperClass.Core
 
                                 IPozycjaRozbiciaRozchodowa breakdownItem = zamowienieBreakdown.Pozycje.First();
 
+                                // As in the WZ branch, all rows are zeroed before the listed codes
+                                // are set to 1; a code with no matching row throws here.
+                                foreach (var item in zamowienieBreakdown.Pozycje)
+                                    item.Ilosc = decimal.Zero;
+
                                 for (int i = 0; i < kodyDostawy.Count; i++)
                                 {
+                                    breakdownItem = zamowienieBreakdown.Pozycje.Where(p => p.KodDostawy == kodyDostawy[i]).FirstOrDefault();
                                     breakdownItem.Ilosc = decimal.One;
                                 }
 

@@ -395,7 +395,7 @@ namespace NexoHelperClass.Core
                                 if (zmien_status)
                                 {
                                     var stat = Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                                    pzObj.Dane.StatusDokumentu = stat.Przychod_PrzyjetyTowar;
+                                    pzObj.Dane.StatusDokumentu = stat.Rozchod_WydanyTowar;
                                 }
 
                                 IDokumentZRozbiciem pzZrozbiciem = (IDokumentZRozbiciem)pzObj;
@@ -404,8 +404,14 @@ namespace NexoHelperClass.Core
 
                                 IPozycjaRozbiciaRozchodowa pusta = rozbiciePozycjiRozchodowe.Pozycje.First();
 
+                                // As for WZ: every batch is zeroed, then each listed code gets one
+                                // unit; a code without an existing batch throws.
+                                foreach (var poz in rozbiciePozycjiRozchodowe.Pozycje)
+                                    poz.Ilosc = 0;
+
                                 for (int i = 0; i < kodyDostawy.Count; i++)
                                 {
+                                    pusta = rozbiciePozycjiRozchodowe.Pozycje.Where(p => p.KodDostawy == kodyDostawy[i]).FirstOrDefault();
                                     pusta.Ilosc = 1;
                                 }
 

@@ -34,6 +34,27 @@ namespace NexoHelperClass.Core.Tests
         }
 
         [Fact]
+        public void RozbijaZamowienieOdKlientaPoKodachDostaw()
+        {
+            Nexo.Start();
+            var towar = Nexo.Towar("A", "Ala");
+            var pz = Nexo.PZ(Nexo.ZD(Nexo.Magazyn("MAG"), towar));
+            NexoHelperClass.RozbiciePozycji(pz.Id, pz.Pozycje.Single().Id, new List<string> { "D1", "D2", "D3" }, false, TypDokumentuNexo.DokumentPZ);
+            var zk = Nexo.Dokument(Nexo.ZK(towar));
+
+            // An order is issue-side: the listed code's delivery, with the issued status.
+            Assert.True(NexoHelperClass.RozbiciePozycji(zk.Id, zk.Pozycje.Single().Id, new List<string> { "D2" }, true, TypDokumentuNexo.DokumentZK));
+            Assert.Equal("D2=1", Dostawy(zk.Pozycje.Single()));
+            Assert.Same(Nexo.M<IStatusyDokumentow>().DaneDomyslne.Rozchod_WydanyTowar, zk.StatusDokumentu);
+
+            // Split again by LP: the delivery chosen before is cleared, the status set again.
+            zk.StatusDokumentu = null;
+            Assert.True(NexoHelperClass.RozbiciePozycji_LP(zk.Id, 1, new List<string> { "D3" }, true, TypDokumentuNexo.DokumentZK));
+            Assert.Equal("D3=1", Dostawy(zk.Pozycje.Single()));
+            Assert.Same(Nexo.M<IStatusyDokumentow>().DaneDomyslne.Rozchod_WydanyTowar, zk.StatusDokumentu);
+        }
+
+        [Fact]
         public void BrakPozycjiLubDostawyDajeFalseBezZmian()
         {
             Nexo.Start();
