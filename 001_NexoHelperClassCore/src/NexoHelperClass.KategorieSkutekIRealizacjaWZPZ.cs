@@ -31,11 +31,11 @@ public static partial class NexoHelperClass
 						KategoriaDokumentu kategoria = Sfera.PodajObiektTypu<IKategorieDokumentow>().Dane.Wszystkie().ToList().Where(x => x.Id == id_kategorii).FirstOrDefault();
 						if (kategoria != null)
 						{
-							InsERT.Moria.ModelDanych.DokumentDS doc_2 = Sfera.PodajObiektTypu<IDokumentySprzedazy>().Dane.Wszystkie(x => x.Id == doc.Id).FirstOrDefault();
+							InsERT.Moria.ModelDanych.DokumentDS doc_ds = Sfera.PodajObiektTypu<IDokumentySprzedazy>().Dane.Wszystkie(x => x.Id == doc.Id).FirstOrDefault();
 
 							// The using block disposes the business object whether or not the save
 							// succeeds.
-							using (IDokumentSprzedazy dok = Sfera.PodajObiektTypu<IDokumentySprzedazy>().Znajdz(doc_2))
+							using (IDokumentSprzedazy dok = Sfera.PodajObiektTypu<IDokumentySprzedazy>().Znajdz(doc_ds))
 							{
 								dok.Dane.KategoriaDokumentu = kategoria;
 								zwrot = dok.Zapisz();
@@ -74,9 +74,9 @@ public static partial class NexoHelperClass
 					KategoriaDokumentu kategoria = Sfera.PodajObiektTypu<IKategorieDokumentow>().Dane.Wszystkie().ToList().Where(x => x.Id == id_kategorii).FirstOrDefault();
 					if (kategoria != null)
 					{
-						InsERT.Moria.ModelDanych.DokumentDZ doc2 = Sfera.PodajObiektTypu<IDokumentyZakupu>().Dane.Wszystkie(x => x.Id == doc.Id).FirstOrDefault();
+						InsERT.Moria.ModelDanych.DokumentDZ doc_dz = Sfera.PodajObiektTypu<IDokumentyZakupu>().Dane.Wszystkie(x => x.Id == doc.Id).FirstOrDefault();
 
-						using (IDokumentZakupu dz = Sfera.PodajObiektTypu<IDokumentyZakupu>().Znajdz(doc2))
+						using (IDokumentZakupu dz = Sfera.PodajObiektTypu<IDokumentyZakupu>().Znajdz(doc_dz))
 						{
 
 							dz.Dane.KategoriaDokumentu = kategoria;
@@ -218,10 +218,10 @@ public static partial class NexoHelperClass
 			{
 				
 
-				Dokument doc_dz = Sfera.PodajObiektTypu<IDokumenty>().Dane.Wszystkie().ToList().Where(x => x.Id == id_dokumentu).FirstOrDefault();
-				if (doc_dz != null)
+				Dokument dokument = Sfera.PodajObiektTypu<IDokumenty>().Dane.Wszystkie().ToList().Where(x => x.Id == id_dokumentu).FirstOrDefault();
+				if (dokument != null)
 				{
-					DokumentWZ doc = Sfera.PodajObiektTypu<IWydaniaZewnetrzne>().Dane.Wszystkie(x => x.Id == doc_dz.Id).FirstOrDefault();
+					DokumentWZ doc = Sfera.PodajObiektTypu<IWydaniaZewnetrzne>().Dane.Wszystkie(x => x.Id == dokument.Id).FirstOrDefault();
 
 					if (doc != null)
 					{
@@ -301,10 +301,10 @@ public static partial class NexoHelperClass
 			error = "";
 			try
 			{
-				Dokument doc_dz = Sfera.PodajObiektTypu<IDokumenty>().Dane.Wszystkie().ToList().Where(x => x.Id == id_dokumentu).FirstOrDefault();
-				if (doc_dz != null)
+				Dokument dokument = Sfera.PodajObiektTypu<IDokumenty>().Dane.Wszystkie().ToList().Where(x => x.Id == id_dokumentu).FirstOrDefault();
+				if (dokument != null)
 				{
-					DokumentPZ doc = Sfera.PodajObiektTypu<IPrzyjeciaZewnetrzne>().Dane.Wszystkie(x => x.Id == doc_dz.Id).FirstOrDefault();
+					DokumentPZ doc = Sfera.PodajObiektTypu<IPrzyjeciaZewnetrzne>().Dane.Wszystkie(x => x.Id == dokument.Id).FirstOrDefault();
 
 					if (doc != null)
 					{

@@ -258,8 +258,8 @@ namespace NexoHelperClass.Core
 					try
 					{
 						List<ElementSlownikowegoZrodlaDanych<int>> typySlownikWlasny = asoPW2Accessor.PobierzWartosciTypuSlownikWlasny(nazwa_pw, true).ToList();
-						int Dodaj = typySlownikWlasny.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).First();
-						asoPW2Accessor.UstawWartoscTypuSlownikWlasny(nazwa_pw, Dodaj);
+						int klucz = typySlownikWlasny.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).First();
+						asoPW2Accessor.UstawWartoscTypuSlownikWlasny(nazwa_pw, klucz);
 						sukces = true;
 					}
 					catch { }
@@ -277,8 +277,8 @@ namespace NexoHelperClass.Core
 							List<ElementSlownikowegoZrodlaDanych<Guid>> typySlownikWlasnyGuid = asoPW2Accessor.PobierzWartosciTypuSlownikWlasnySqlByGuid(nazwa_pw, true).ToList();
 							// Value comparison ignores case. When nothing matches, First throws and
 							// the int keys are tried.
-							Guid DodajGuid = typySlownikWlasnyGuid.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).First();
-							asoPW2Accessor.UstawWartoscTypuSlownikWlasnySqlByGuid(nazwa_pw, DodajGuid);
+							Guid kluczGuid = typySlownikWlasnyGuid.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).First();
+							asoPW2Accessor.UstawWartoscTypuSlownikWlasnySqlByGuid(nazwa_pw, kluczGuid);
 							sukces = true;
 						}
 					}
@@ -288,8 +288,8 @@ namespace NexoHelperClass.Core
 						if (!sukces)
 						{
 							List<ElementSlownikowegoZrodlaDanych<int>> typySlownikWlasnyInt = asoPW2Accessor.PobierzWartosciTypuSlownikWlasnySqlByInt(nazwa_pw, true).ToList();
-							int DodajInt = typySlownikWlasnyInt.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).First();
-							asoPW2Accessor.UstawWartoscTypuSlownikWlasnySqlByInt(nazwa_pw, DodajInt);
+							int kluczInt = typySlownikWlasnyInt.Where(x => x.Wartosc.ToLower() == wartosc.ToLower()).Select(x => x.Klucz).First();
+							asoPW2Accessor.UstawWartoscTypuSlownikWlasnySqlByInt(nazwa_pw, kluczInt);
 							sukces = true;
 						}
 					}

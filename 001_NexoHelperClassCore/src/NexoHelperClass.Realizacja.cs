@@ -93,35 +93,35 @@ namespace NexoHelperClass.Core
                         }
                         else if (zrealizuj == ZrealizujJako.WZ)
                         {
-                            using (var mm = Sfera.PodajObiektTypu<IWydaniaZewnetrzne>().UtworzWydanieZewnetrzne())
+                            using (var wz = Sfera.PodajObiektTypu<IWydaniaZewnetrzne>().UtworzWydanieZewnetrzne())
                             {
                                 // External issues are filled without a grouping parameter, unlike
                                 // the sales documents and RW.
-                                mm.WypelnijNaPodstawieZK(doc_zk.Pozycje, doc_zk);
-                                if (mm.Zapisz())
+                                wz.WypelnijNaPodstawieZK(doc_zk.Pozycje, doc_zk);
+                                if (wz.Zapisz())
                                 {
                                     ret = true;
                                 }
                                 else
                                 {
-                                    mm.WypiszBledy();
+                                    wz.WypiszBledy();
                                     error = "Błąd zapisu ststusu:\n\n" + Rozszerzenia.getBledy();
                                 }
                             }
                         }
                         else if (zrealizuj == ZrealizujJako.WZv)
                         {
-                            using (var mm = Sfera.PodajObiektTypu<IWydaniaZewnetrzne>().UtworzWydanieZewnetrzneVAT())
+                            using (var wz = Sfera.PodajObiektTypu<IWydaniaZewnetrzne>().UtworzWydanieZewnetrzneVAT())
                             {
-                                mm.WypelnijNaPodstawieZK(doc_zk.Pozycje, doc_zk);
+                                wz.WypelnijNaPodstawieZK(doc_zk.Pozycje, doc_zk);
 
-                                if (mm.Zapisz())
+                                if (wz.Zapisz())
                                 {
                                     ret = true;
                                 }
                                 else
                                 {
-                                    mm.WypiszBledy();
+                                    wz.WypiszBledy();
                                     error = "Błąd zapisu ststusu:\n\n" + Rozszerzenia.getBledy();
                                 }
                             }
@@ -174,19 +174,19 @@ namespace NexoHelperClass.Core
                 {
                     // Succeeds only when the id belongs to a supplier order; otherwise the method
                     // returns false with an empty error.
-                    var doc_zk = Sfera.PodajObiektTypu<IZamowieniaDoDostawcow>().Dane.Wszystkie().Where(x => x.Id == doc.Id).FirstOrDefault();
+                    var doc_zd = Sfera.PodajObiektTypu<IZamowieniaDoDostawcow>().Dane.Wszystkie().Where(x => x.Id == doc.Id).FirstOrDefault();
                     // Holds the orders matching the id as a list. Only the FZ and RR branches use
                     // it, because their fill method takes orders rather than positions.
-                    var doc_zk2 = Sfera.PodajObiektTypu<IZamowieniaDoDostawcow>().Dane.Wszystkie().Where(x => x.Id == doc.Id).ToList();
-                    if (doc_zk != null)
+                    var doc_zd_lista = Sfera.PodajObiektTypu<IZamowieniaDoDostawcow>().Dane.Wszystkie().Where(x => x.Id == doc.Id).ToList();
+                    if (doc_zd != null)
                     {
                         if (zrealizuj == ZrealizujJako.FZ)
                         {
                             using (var dkz = Sfera.PodajObiektTypu<IDokumentyZakupu>().UtworzFaktureZakupu())
                             {
-                                // Purchase invoices are filled from the order list in doc_zk2,
-                                // while the warehouse branches below pass doc_zk.Pozycje.
-                                dkz.WypelnijNaPodstawieZD(doc_zk2, doc_zk, ParametryGrupowaniaDZ.BezKonsolidacji);
+                                // Purchase invoices are filled from the order list in doc_zd_lista,
+                                // while the warehouse branches below pass doc_zd.Pozycje.
+                                dkz.WypelnijNaPodstawieZD(doc_zd_lista, doc_zd, ParametryGrupowaniaDZ.BezKonsolidacji);
                                 if (dkz.Zapisz())
                                 {
                                     ret = true;
@@ -202,7 +202,7 @@ namespace NexoHelperClass.Core
                         {
                             using (var dkz = Sfera.PodajObiektTypu<IDokumentyZakupu>().UtworzFaktureZakupuRR())
                             {
-                                dkz.WypelnijNaPodstawieZD(doc_zk2, doc_zk, ParametryGrupowaniaDZ.BezKonsolidacji);
+                                dkz.WypelnijNaPodstawieZD(doc_zd_lista, doc_zd, ParametryGrupowaniaDZ.BezKonsolidacji);
                                 if (dkz.Zapisz())
                                 {
                                     ret = true;
@@ -216,48 +216,48 @@ namespace NexoHelperClass.Core
                         }
                         else if (zrealizuj == ZrealizujJako.PZ)
                         {
-                            using (var mm = Sfera.PodajObiektTypu<IPrzyjeciaZewnetrzne>().UtworzPrzyjecieZewnetrzne())
+                            using (var pz = Sfera.PodajObiektTypu<IPrzyjeciaZewnetrzne>().UtworzPrzyjecieZewnetrzne())
                             {
-                                mm.WypelnijNaPodstawieZD(doc_zk.Pozycje, doc_zk, ParametryGrupowaniaPrzyjec.BezKonsolidacji);
-                                if (mm.Zapisz())
+                                pz.WypelnijNaPodstawieZD(doc_zd.Pozycje, doc_zd, ParametryGrupowaniaPrzyjec.BezKonsolidacji);
+                                if (pz.Zapisz())
                                 {
                                     ret = true;
                                 }
                                 else
                                 {
-                                    mm.WypiszBledy();
+                                    pz.WypiszBledy();
                                     error = "Błąd zapisu ststusu:\n\n" + Rozszerzenia.getBledy();
                                 }
                             }
                         }
                         else if (zrealizuj == ZrealizujJako.PW)
                         {
-                            using (var rw = Sfera.PodajObiektTypu<IPrzychodyWewnetrzne>().Utworz())
+                            using (var pw = Sfera.PodajObiektTypu<IPrzychodyWewnetrzne>().Utworz())
                             {
-                                rw.WypelnijNaPodstawieZD(doc_zk.Pozycje, doc_zk, ParametryGrupowaniaPrzyjec.BezKonsolidacji);
-                                if (rw.Zapisz())
+                                pw.WypelnijNaPodstawieZD(doc_zd.Pozycje, doc_zd, ParametryGrupowaniaPrzyjec.BezKonsolidacji);
+                                if (pw.Zapisz())
                                 {
                                     ret = true;
                                 }
                                 else
                                 {
-                                    rw.WypiszBledy();
+                                    pw.WypiszBledy();
                                     error = "Błąd zapisu ststusu:\n\n" + Rozszerzenia.getBledy();
                                 }
                             }
                         }
                         else if (zrealizuj == ZrealizujJako.PZv)
                         {
-                            using (var mm = Sfera.PodajObiektTypu<IPrzyjeciaZewnetrzne>().UtworzPrzyjecieZewnetrzneVAT())
+                            using (var pz = Sfera.PodajObiektTypu<IPrzyjeciaZewnetrzne>().UtworzPrzyjecieZewnetrzneVAT())
                             {
-                                mm.WypelnijNaPodstawieZD(doc_zk.Pozycje, doc_zk, ParametryGrupowaniaPrzyjec.BezKonsolidacji);
-                                if (mm.Zapisz())
+                                pz.WypelnijNaPodstawieZD(doc_zd.Pozycje, doc_zd, ParametryGrupowaniaPrzyjec.BezKonsolidacji);
+                                if (pz.Zapisz())
                                 {
                                     ret = true;
                                 }
                                 else
                                 {
-                                    mm.WypiszBledy();
+                                    pz.WypiszBledy();
                                     error = "Błąd zapisu ststusu:\n\n" + Rozszerzenia.getBledy();
                                 }
                             }
@@ -266,7 +266,7 @@ namespace NexoHelperClass.Core
                         {
                             using (var rw = Sfera.PodajObiektTypu<IRozchodyWewnetrzne>().Utworz())
                             {
-                                rw.WypelnijNaPodstawieZD(doc_zk.Pozycje, doc_zk, ParametryGrupowaniaDS.BezKonsolidacji);
+                                rw.WypelnijNaPodstawieZD(doc_zd.Pozycje, doc_zd, ParametryGrupowaniaDS.BezKonsolidacji);
                                 if (rw.Zapisz())
                                 {
                                     ret = true;
@@ -399,10 +399,10 @@ namespace NexoHelperClass.Core
                 var doc = Sfera.PodajObiektTypu<IDokumenty>().Dane.Wszystkie().ToList().Where(x => x.Id == id_dokumentu).FirstOrDefault();
                 if (doc != null)
                 {
-                    // Succeeds only when the id belongs to an external receipt (PZ); doc_wz holds
+                    // Succeeds only when the id belongs to an external receipt (PZ); doc_pz holds
                     // that receipt.
-                    var doc_wz = Sfera.PodajObiektTypu<IPrzyjeciaZewnetrzne>().Dane.Wszystkie().Where(x => x.Id == doc.Id).FirstOrDefault();
-                    if (doc_wz != null)
+                    var doc_pz = Sfera.PodajObiektTypu<IPrzyjeciaZewnetrzne>().Dane.Wszystkie().Where(x => x.Id == doc.Id).FirstOrDefault();
+                    if (doc_pz != null)
                     {
                         if (zrealizuj == ZrealizujJako.FZ)
                         {
@@ -410,7 +410,7 @@ namespace NexoHelperClass.Core
                             {
                                 // All positions of the receipt are passed, so the invoice covers
                                 // the whole PZ.
-                                fv.WypelnijNaPodstawiePZ(doc_wz.Pozycje, doc_wz, ParametryGrupowaniaDZ.BezKonsolidacji);
+                                fv.WypelnijNaPodstawiePZ(doc_pz.Pozycje, doc_pz, ParametryGrupowaniaDZ.BezKonsolidacji);
                                 if (!fv.Zapisz())
                                 {
                                     fv.WypiszBledy();
@@ -428,7 +428,7 @@ namespace NexoHelperClass.Core
                         {
                             using (var fv = Sfera.PodajObiektTypu<IDokumentyZakupu>().UtworzFaktureZakupuRR())
                             {
-                                fv.WypelnijNaPodstawiePZ(doc_wz.Pozycje, doc_wz, ParametryGrupowaniaDZ.BezKonsolidacji);
+                                fv.WypelnijNaPodstawiePZ(doc_pz.Pozycje, doc_pz, ParametryGrupowaniaDZ.BezKonsolidacji);
                                 if (!fv.Zapisz())
                                 {
                                     fv.WypiszBledy();
