@@ -3,7 +3,6 @@ using InsERT.Moria.ModelDanych;
 using InsERT.Moria.Sfera;
 using InsERT.Mox.DatabaseAccess;
 using InsERT.Mox.ObiektyBiznesowe;
-using NexoHelperClass.Core;
 using System.Data;
 using System.Linq;
 

@@ -187,7 +187,7 @@ namespace NexoHelperClass.Core
             {
                 wartosc = wartosc.ToLower().Replace(" ", "");
                 if (!String.IsNullOrEmpty(wartosc))
-                    _UpPor = (wartosc == "1" || wartosc == "true") ? true : false;
+                    _UpPor = wartosc == "1" || wartosc == "true";
             }
             catch { }
             return _UpPor;

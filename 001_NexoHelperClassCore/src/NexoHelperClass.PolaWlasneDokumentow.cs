@@ -1,4 +1,3 @@
-using NexoHelperClass.Core;
 using InsERT.Moria.Sfera;
 
 using System;

@@ -9,8 +9,6 @@ namespace NexoHelperClass.Core
 {
     public static partial class NexoHelperClass
     {
-        private static InsERT.Moria.ModelDanych.FormaPlatnosci formaPlatnosci;
-
         public static String warningi_DodawaniaProduktow { get; private set; }
         public static String warningi_DodawaniaKontrahentow { get; private set; }
         public static String errory_DodawaniaProduktow { get; private set; }
@@ -57,7 +55,6 @@ namespace NexoHelperClass.Core
         }
         public static SqlConnection PodajPolaczenie()
         {
-            String b = Sfera.PodajPolaczenie().ConnectionString;
             DanePolaczenia.Odbierz();
             return  Sfera.PodajPolaczenie();
         }

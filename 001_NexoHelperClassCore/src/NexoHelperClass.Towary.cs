@@ -11,8 +11,6 @@ using InsERT;
 using InsERT.Mox;
 using InsERT.Moria.Narzedzia;
 using InsERT.Moria.Sfera;
-using System.Runtime.CompilerServices;
-using NexoHelperClass.Core;
 
 namespace NexoHelperClass.Core
 {
