@@ -8,7 +8,7 @@ using Xunit;
 
 namespace NexoHelperClass.Core.Tests
 {
-    /// <summary>B: product search and reading.</summary>
+    /// <summary>Product search and reading.</summary>
     public class AsortymentTests
     {
         [Fact]

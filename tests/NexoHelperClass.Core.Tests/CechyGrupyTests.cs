@@ -8,7 +8,7 @@ using Xunit;
 
 namespace NexoHelperClass.Core.Tests
 {
-    /// <summary>C: product features, groups, simple custom fields and price levels.</summary>
+    /// <summary>Product features, groups, simple custom fields and price levels.</summary>
     public class CechyGrupyTests
     {
         [Fact]

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace NexoHelperClass.Core.Tests
 {
-    /// <summary>I: flags and categories on documents.</summary>
+    /// <summary>Flags and categories on documents.</summary>
     public class FlagiKategorieTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace NexoHelperClass.Core.Tests
 {
-    /// <summary>D: client search.</summary>
+    /// <summary>Client search.</summary>
     public class KlienciTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace NexoHelperClass.Core.Tests
 {
-    /// <summary>J: advanced custom fields on documents.</summary>
+    /// <summary>Advanced custom fields on documents.</summary>
     public class PolaWlasneTests
     {
         static void Pole(string nazwa, Action<ZaawansowanePoleWlasne> ustaw)

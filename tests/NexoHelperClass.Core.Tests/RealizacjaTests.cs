@@ -7,7 +7,7 @@ using static NexoHelperClass.Core.ZrealizujJako;
 
 namespace NexoHelperClass.Core.Tests
 {
-    /// <summary>G: realising documents and the warehouse effect.</summary>
+    /// <summary>Realising documents and the warehouse effect.</summary>
     public class RealizacjaTests
     {
         /// <summary>Checks that the document of this id is of the kind asked for and holds the source's lines.</summary>

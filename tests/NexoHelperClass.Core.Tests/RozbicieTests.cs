@@ -6,7 +6,7 @@ using Xunit;
 
 namespace NexoHelperClass.Core.Tests
 {
-    /// <summary>H: splitting a document line into delivery batches.</summary>
+    /// <summary>Splitting a document line into delivery batches.</summary>
     public class RozbicieTests
     {
         static string Dostawy(PozycjaDokumentu pozycja)

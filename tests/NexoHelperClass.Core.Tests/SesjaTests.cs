@@ -4,7 +4,7 @@ using Xunit;
 
 namespace NexoHelperClass.Core.Tests
 {
-    /// <summary>A: sessions. No other test signs in, so bZalogowano is false until this one does.</summary>
+    /// <summary>Sessions. No other test signs in, so bZalogowano is false until this one does.</summary>
     public class SesjaTests
     {
         [Fact]

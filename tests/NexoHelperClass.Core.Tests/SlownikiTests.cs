@@ -3,7 +3,7 @@ using Xunit;
 
 namespace NexoHelperClass.Core.Tests
 {
-    /// <summary>E: warehouses, document categories, delivery methods.</summary>
+    /// <summary>Warehouses, document categories, delivery methods.</summary>
     public class SlownikiTests
     {
         [Fact]

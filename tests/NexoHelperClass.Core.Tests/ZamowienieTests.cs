@@ -4,7 +4,7 @@ using Xunit;
 
 namespace NexoHelperClass.Core.Tests
 {
-    /// <summary>F: lines of a customer order (ZK).</summary>
+    /// <summary>Lines of a customer order (ZK).</summary>
     public class ZamowienieTests
     {
         [Fact]
