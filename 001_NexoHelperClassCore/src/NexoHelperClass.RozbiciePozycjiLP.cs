@@ -263,19 +263,19 @@ namespace NexoHelperClass.Core
                         List<PozycjaDokumentu> lp = dokumentDS.Pozycje.ToList();
                         if (lp != null && lp.Count > 0)
                         {
-                            using (IDokumentSprzedazy pzObj = Sfera.PodajObiektTypu<IDokumentySprzedazy>().Znajdz(dokumentDS))
+                            using (IDokumentSprzedazy dsObj = Sfera.PodajObiektTypu<IDokumentySprzedazy>().Znajdz(dokumentDS))
                             {
-                                PozycjaDokumentu pozycja = pzObj.Dane.Pozycje.ToList().Where(x => x.LP == iLP).FirstOrDefault();
+                                PozycjaDokumentu pozycja = dsObj.Dane.Pozycje.ToList().Where(x => x.LP == iLP).FirstOrDefault();
 
                                 if (zmien_status)
                                 {
                                     var stat = Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                                    pzObj.Dane.StatusDokumentu = stat.Sprzedaz_WydanoWykonano;
+                                    dsObj.Dane.StatusDokumentu = stat.Sprzedaz_WydanoWykonano;
                                 }
 
-                                IDokumentZRozbiciem pzZrozbiciem = (IDokumentZRozbiciem)pzObj;
+                                IDokumentZRozbiciem dsZrozbiciem = (IDokumentZRozbiciem)dsObj;
 
-                                IRozbiciePozycjiRozchodowe rozbiciePozycjiRozchodowe = pzZrozbiciem.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
+                                IRozbiciePozycjiRozchodowe rozbiciePozycjiRozchodowe = dsZrozbiciem.RozpocznijRozbicie(pozycja) as IRozbiciePozycjiRozchodowe;
 
                                 List<IPozycjaRozbiciaRozchodowa> pozycjeRozbić = rozbiciePozycjiRozchodowe.Pozycje.ToList();
 
@@ -297,11 +297,11 @@ namespace NexoHelperClass.Core
 
                                 rozbiciePozycjiRozchodowe.ZakonczRozbicie();
 
-                                if (pzObj.WymagaPrzeliczenia) pzObj.Przelicz();
+                                if (dsObj.WymagaPrzeliczenia) dsObj.Przelicz();
 
-                                if (!pzObj.Zapisz())
+                                if (!dsObj.Zapisz())
                                 {
-                                    Rozszerzenia.WypiszBledy(pzObj);
+                                    Rozszerzenia.WypiszBledy(dsObj);
                                     bledy = "Błąd zapisu pz:\n\n" + Rozszerzenia.getBledy();
                                 }
                                 else
@@ -327,19 +327,19 @@ namespace NexoHelperClass.Core
                         List<PozycjaDokumentu> lp = dokumentDZ.Pozycje.ToList();
                         if (lp != null && lp.Count > 0)
                         {
-                            using (IDokumentZakupu pzObj = Sfera.PodajObiektTypu<IDokumentyZakupu>().Znajdz(dokumentDZ))
+                            using (IDokumentZakupu dzObj = Sfera.PodajObiektTypu<IDokumentyZakupu>().Znajdz(dokumentDZ))
                             {
-                                PozycjaDokumentu pozycja = pzObj.Dane.Pozycje.ToList().Where(x => x.LP == iLP).FirstOrDefault();
+                                PozycjaDokumentu pozycja = dzObj.Dane.Pozycje.ToList().Where(x => x.LP == iLP).FirstOrDefault();
 
                                 if (zmien_status)
                                 {
                                     var stat = Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                                    pzObj.Dane.StatusDokumentu = stat.Przychod_PrzyjetyTowar;
+                                    dzObj.Dane.StatusDokumentu = stat.Przychod_PrzyjetyTowar;
                                 }
 
-                                IDokumentZRozbiciem pzZrozbiciem = (IDokumentZRozbiciem)pzObj;
+                                IDokumentZRozbiciem dzZrozbiciem = (IDokumentZRozbiciem)dzObj;
 
-                                IRozbiciePozycjiPrzyjeciowe rozbiciePozycjiPrzychodowe = (IRozbiciePozycjiPrzyjeciowe)pzZrozbiciem.RozpocznijRozbicie(pozycja);
+                                IRozbiciePozycjiPrzyjeciowe rozbiciePozycjiPrzychodowe = (IRozbiciePozycjiPrzyjeciowe)dzZrozbiciem.RozpocznijRozbicie(pozycja);
 
                                 // As for PZ: the first batch is removed and replaced by one batch
                                 // per code. First throws when the split has no batches.
@@ -356,11 +356,11 @@ namespace NexoHelperClass.Core
 
                                 rozbiciePozycjiPrzychodowe.ZakonczRozbicie();
 
-                                if (pzObj.WymagaPrzeliczenia) pzObj.Przelicz();
+                                if (dzObj.WymagaPrzeliczenia) dzObj.Przelicz();
 
-                                if (!pzObj.Zapisz())
+                                if (!dzObj.Zapisz())
                                 {
-                                    Rozszerzenia.WypiszBledy(pzObj);
+                                    Rozszerzenia.WypiszBledy(dzObj);
                                     bledy = "Błąd zapisu pz:\n\n" + Rozszerzenia.getBledy();
                                 }
                                 else
@@ -388,19 +388,19 @@ namespace NexoHelperClass.Core
                         List<PozycjaDokumentu> lp = dokumentZK.Pozycje.ToList();
                         if (lp != null && lp.Count > 0)
                         {
-                            using (IZamowienieOdKlienta pzObj = Sfera.PodajObiektTypu<IZamowieniaOdKlientow>().Znajdz(dokumentZK))
+                            using (IZamowienieOdKlienta zkObj = Sfera.PodajObiektTypu<IZamowieniaOdKlientow>().Znajdz(dokumentZK))
                             {
-                                PozycjaDokumentu pozycja = pzObj.Dane.Pozycje.ToList().Where(x => x.LP == iLP).FirstOrDefault();
+                                PozycjaDokumentu pozycja = zkObj.Dane.Pozycje.ToList().Where(x => x.LP == iLP).FirstOrDefault();
 
                                 if (zmien_status)
                                 {
                                     var stat = Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                                    pzObj.Dane.StatusDokumentu = stat.Rozchod_WydanyTowar;
+                                    zkObj.Dane.StatusDokumentu = stat.Rozchod_WydanyTowar;
                                 }
 
-                                IDokumentZRozbiciem pzZrozbiciem = (IDokumentZRozbiciem)pzObj;
+                                IDokumentZRozbiciem zkZrozbiciem = (IDokumentZRozbiciem)zkObj;
 
-                                IRozbiciePozycjiRozchodowe rozbiciePozycjiRozchodowe = (IRozbiciePozycjiRozchodowe)pzZrozbiciem.RozpocznijRozbicie(pozycja);
+                                IRozbiciePozycjiRozchodowe rozbiciePozycjiRozchodowe = (IRozbiciePozycjiRozchodowe)zkZrozbiciem.RozpocznijRozbicie(pozycja);
 
                                 IPozycjaRozbiciaRozchodowa pusta = rozbiciePozycjiRozchodowe.Pozycje.First();
 
@@ -417,13 +417,13 @@ namespace NexoHelperClass.Core
 
                                 rozbiciePozycjiRozchodowe.ZakonczRozbicie();
 
-                                if (pzObj.WymagaPrzeliczenia) pzObj.Przelicz();
+                                if (zkObj.WymagaPrzeliczenia) zkObj.Przelicz();
 
-                                if (pzObj.WymagaPrzeliczenia) pzObj.Przelicz();
+                                if (zkObj.WymagaPrzeliczenia) zkObj.Przelicz();
 
-                                if (!pzObj.Zapisz())
+                                if (!zkObj.Zapisz())
                                 {
-                                    Rozszerzenia.WypiszBledy(pzObj);
+                                    Rozszerzenia.WypiszBledy(zkObj);
                                     bledy = "Błąd zapisu pz:\n\n" + Rozszerzenia.getBledy();
                                 }
                                 else
@@ -449,19 +449,19 @@ namespace NexoHelperClass.Core
                         List<PozycjaDokumentu> lp = dokumentZD.Pozycje.ToList();
                         if (lp != null && lp.Count > 0)
                         {
-                            using (IZamowienieDoDostawcy pzObj = Sfera.PodajObiektTypu<IZamowieniaDoDostawcow>().Znajdz(dokumentZD))
+                            using (IZamowienieDoDostawcy zdObj = Sfera.PodajObiektTypu<IZamowieniaDoDostawcow>().Znajdz(dokumentZD))
                             {
-                                PozycjaDokumentu pozycja = pzObj.Dane.Pozycje.ToList().Where(x => x.LP == iLP).FirstOrDefault();
+                                PozycjaDokumentu pozycja = zdObj.Dane.Pozycje.ToList().Where(x => x.LP == iLP).FirstOrDefault();
 
                                 if (zmien_status)
                                 {
                                     var stat = Sfera.PodajObiektTypu<IStatusyDokumentow>().DaneDomyslne;
-                                    pzObj.Dane.StatusDokumentu = stat.Przychod_PrzyjetyTowar;
+                                    zdObj.Dane.StatusDokumentu = stat.Przychod_PrzyjetyTowar;
                                 }
 
-                                IDokumentZRozbiciem pzZrozbiciem = (IDokumentZRozbiciem)pzObj;
+                                IDokumentZRozbiciem zdZrozbiciem = (IDokumentZRozbiciem)zdObj;
 
-                                IRozbiciePozycjiPrzyjeciowe rozbiciePozycjiPrzychodowe = (IRozbiciePozycjiPrzyjeciowe)pzZrozbiciem.RozpocznijRozbicie(pozycja);
+                                IRozbiciePozycjiPrzyjeciowe rozbiciePozycjiPrzychodowe = (IRozbiciePozycjiPrzyjeciowe)zdZrozbiciem.RozpocznijRozbicie(pozycja);
 
                                 // As for PZ: the first batch is removed and replaced by one batch
                                 // per code. First throws when the split has no batches.
@@ -478,11 +478,11 @@ namespace NexoHelperClass.Core
 
                                 rozbiciePozycjiPrzychodowe.ZakonczRozbicie();
 
-                                if (pzObj.WymagaPrzeliczenia) pzObj.Przelicz();
+                                if (zdObj.WymagaPrzeliczenia) zdObj.Przelicz();
 
-                                if (!pzObj.Zapisz())
+                                if (!zdObj.Zapisz())
                                 {
-                                    Rozszerzenia.WypiszBledy(pzObj);
+                                    Rozszerzenia.WypiszBledy(zdObj);
                                     bledy = "Błąd zapisu pz:\n\n" + Rozszerzenia.getBledy();
                                 }
                                 else
