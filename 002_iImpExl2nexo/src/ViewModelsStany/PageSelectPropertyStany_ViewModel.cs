@@ -36,11 +36,11 @@ namespace i_ImpExl2nexo.ViewModelsStany
     {
       this.RPG = rpg;
       this.Close = close;
-      this.Mapuj = (ICommand) new RelayCommand(new Action<object>(this.SaveAndClose));
-      this.AutoMapuj = (ICommand) new RelayCommand(new Action<object>(this.AutoMapuj_Click));
-      this.UsunMapuj = (ICommand) new RelayCommand(new Action<object>(this.UsunMapuj_Click));
-      this.UstawCenniki = (ICommand) new RelayCommand(new Action<object>(this.UstawCenniki_Click));
-      this.UstawPW = (ICommand) new RelayCommand(new Action<object>(this.UstawPW_Click));
+      this.Mapuj = new RelayCommand(this.SaveAndClose);
+      this.AutoMapuj = new RelayCommand(this.AutoMapuj_Click);
+      this.UsunMapuj = new RelayCommand(this.UsunMapuj_Click);
+      this.UstawCenniki = new RelayCommand(this.UstawCenniki_Click);
+      this.UstawPW = new RelayCommand(this.UstawPW_Click);
       this.ZaladujListeKolumn(filepath);
       this.UstawMapowanie();
     }
@@ -56,11 +56,11 @@ namespace i_ImpExl2nexo.ViewModelsStany
     {
       this.RPG = rpg;
       this.Close = close;
-      this.Mapuj = (ICommand) new RelayCommand(new Action<object>(this.SaveAndClose));
-      this.AutoMapuj = (ICommand) new RelayCommand(new Action<object>(this.AutoMapuj_Click));
-      this.UsunMapuj = (ICommand) new RelayCommand(new Action<object>(this.UsunMapuj_Click));
-      this.UstawCenniki = (ICommand) new RelayCommand(new Action<object>(this.UstawCenniki_Click));
-      this.UstawPW = (ICommand) new RelayCommand(new Action<object>(this.UstawPW_Click));
+      this.Mapuj = new RelayCommand(this.SaveAndClose);
+      this.AutoMapuj = new RelayCommand(this.AutoMapuj_Click);
+      this.UsunMapuj = new RelayCommand(this.UsunMapuj_Click);
+      this.UstawCenniki = new RelayCommand(this.UstawCenniki_Click);
+      this.UstawPW = new RelayCommand(this.UstawPW_Click);
       this.parametry = PC.Parametry;
       this.ZaladujListeKolumn(PC.Parametry.SciezkaDoPliku);
       this.PropertyObject = PC.UstawieniaMapowania;
@@ -143,14 +143,14 @@ namespace i_ImpExl2nexo.ViewModelsStany
         // Removes any existing finish page before adding a new one, so the wizard holds only one.
         if (this.Strona3 != null)
         {
-          this.WP.WizardPages.Remove((WizardPage) this.Strona3);
+          this.WP.WizardPages.Remove(this.Strona3);
           this.Strona3 = new PageFinishStany(ref RPG, ref WP);
-          this.WP.WizardPages.Add((WizardPage) this.Strona3);
+          this.WP.WizardPages.Add(this.Strona3);
         }
         else
         {
           this.Strona3 = new PageFinishStany(ref RPG, ref WP);
-          this.WP.WizardPages.Add((WizardPage) this.Strona3);
+          this.WP.WizardPages.Add(this.Strona3);
         }
       }
       catch
@@ -211,41 +211,41 @@ namespace i_ImpExl2nexo.ViewModelsStany
         {
           // Headers match when their lowercase form equals the key exactly, so spaces and spelling
           // must agree. With duplicate headers, the first one wins.
-          if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "symbol")).FirstOrDefault<string>() != null)
-            propertyClassStany.WyszukiwaniePo = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "symbol")).FirstOrDefault<string>();
+          if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "symbol").FirstOrDefault() != null)
+            propertyClassStany.WyszukiwaniePo = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "symbol").FirstOrDefault();
         }
         else if (this.parametry != null ? this.parametry.WyszukujPoNazwie : Settings.Default.WyszykujPoNazwie)
         {
-          if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "nazwa")).FirstOrDefault<string>() != null)
-            propertyClassStany.WyszukiwaniePo = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "nazwa")).FirstOrDefault<string>();
+          if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "nazwa").FirstOrDefault() != null)
+            propertyClassStany.WyszukiwaniePo = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "nazwa").FirstOrDefault();
         }
-        else if ((this.parametry != null ? this.parametry.WyszykujPoPodstawowymKodzieKreskowym : Settings.Default.WyszykujPoPodstawowymKodzieKreskowym) && PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "kod kreskowy")).FirstOrDefault<string>() != null)
-          propertyClassStany.WyszukiwaniePo = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "kod kreskowy")).FirstOrDefault<string>();
+        else if ((this.parametry != null ? this.parametry.WyszykujPoPodstawowymKodzieKreskowym : Settings.Default.WyszykujPoPodstawowymKodzieKreskowym) && PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "kod kreskowy").FirstOrDefault() != null)
+          propertyClassStany.WyszukiwaniePo = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "kod kreskowy").FirstOrDefault();
         // Field mappings are independent of the search key, so one header can fill both
         // WyszukiwaniePo and Symbol.
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "magazyn")).FirstOrDefault<string>() != null)
-          propertyClassStany.Magazyn = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "magazyn")).FirstOrDefault<string>();
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "symbol")).FirstOrDefault<string>() != null)
-          propertyClassStany.Symbol = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "symbol")).FirstOrDefault<string>();
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "nazwa")).FirstOrDefault<string>() != null)
-          propertyClassStany.Nazwa = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "nazwa")).FirstOrDefault<string>();
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "kod kreskowy")).FirstOrDefault<string>() != null)
-          propertyClassStany.KodKreskowy = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "kod kreskowy")).FirstOrDefault<string>();
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "stan")).FirstOrDefault<string>() != null)
-          propertyClassStany.Stan = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "stan")).FirstOrDefault<string>();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "magazyn").FirstOrDefault() != null)
+          propertyClassStany.Magazyn = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "magazyn").FirstOrDefault();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "symbol").FirstOrDefault() != null)
+          propertyClassStany.Symbol = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "symbol").FirstOrDefault();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "nazwa").FirstOrDefault() != null)
+          propertyClassStany.Nazwa = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "nazwa").FirstOrDefault();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "kod kreskowy").FirstOrDefault() != null)
+          propertyClassStany.KodKreskowy = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "kod kreskowy").FirstOrDefault();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "stan").FirstOrDefault() != null)
+          propertyClassStany.Stan = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "stan").FirstOrDefault();
         // The unit column matches any of "j.m.", "j#m#" or "jm".
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "j.m." || x.ToLower() == "j#m#" || x.ToLower() == "jm")).FirstOrDefault<string>() != null)
-          propertyClassStany.JednostkaMiary = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "j.m." || x.ToLower() == "j#m#" || x.ToLower() == "jm")).FirstOrDefault<string>();
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "cena magazynowa")).FirstOrDefault<string>() != null)
-          propertyClassStany.CenaMagazynowa = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "cena magazynowa")).FirstOrDefault<string>();
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "wartość magazynowa")).FirstOrDefault<string>() != null)
-          propertyClassStany.WartoscMagazynowa = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "wartość magazynowa")).FirstOrDefault<string>();
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "kod dostawy")).FirstOrDefault<string>() != null)
-          propertyClassStany.KodDostawy = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "kod dostawy")).FirstOrDefault<string>();
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "termin ważności")).FirstOrDefault<string>() != null)
-          propertyClassStany.TerminWaznosci = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "termin ważności")).FirstOrDefault<string>();
-        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "opis dostawy")).FirstOrDefault<string>() != null)
-          propertyClassStany.OpisDostawy = PageSelectPropertyStany_ViewModel.ListaKolumn.Where<string>((Func<string, bool>) (x => x.ToLower() == "opis dostawy")).FirstOrDefault<string>();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "j.m." || x.ToLower() == "j#m#" || x.ToLower() == "jm").FirstOrDefault() != null)
+          propertyClassStany.JednostkaMiary = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "j.m." || x.ToLower() == "j#m#" || x.ToLower() == "jm").FirstOrDefault();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "cena magazynowa").FirstOrDefault() != null)
+          propertyClassStany.CenaMagazynowa = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "cena magazynowa").FirstOrDefault();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "wartość magazynowa").FirstOrDefault() != null)
+          propertyClassStany.WartoscMagazynowa = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "wartość magazynowa").FirstOrDefault();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "kod dostawy").FirstOrDefault() != null)
+          propertyClassStany.KodDostawy = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "kod dostawy").FirstOrDefault();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "termin ważności").FirstOrDefault() != null)
+          propertyClassStany.TerminWaznosci = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "termin ważności").FirstOrDefault();
+        if (PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "opis dostawy").FirstOrDefault() != null)
+          propertyClassStany.OpisDostawy = PageSelectPropertyStany_ViewModel.ListaKolumn.Where(x => x.ToLower() == "opis dostawy").FirstOrDefault();
         // Built on a local object and assigned once, so a single change notification fires and any
         // manual mapping is replaced.
         this.PropertyObject = propertyClassStany;
@@ -269,7 +269,7 @@ namespace i_ImpExl2nexo.ViewModelsStany
       PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
       if (propertyChanged == null)
         return;
-      propertyChanged((object) this, new PropertyChangedEventArgs(propertyName));
+      propertyChanged(this, new PropertyChangedEventArgs(propertyName));
     }
   }
 }
