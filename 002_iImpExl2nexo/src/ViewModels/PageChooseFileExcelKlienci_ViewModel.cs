@@ -122,7 +122,7 @@ namespace i_ImpExl2nexo.ViewModels
         {
             // Pomijaj raises no change notification. FinishAction passes its negation (update
             // existing) to every row it saves, and the constructor sets it to true.
-            get { return ((Func<bool>)(() => { return _pomijaj; }))(); }
+            get { return _pomijaj; }
             set
             {
                 _pomijaj = value;
