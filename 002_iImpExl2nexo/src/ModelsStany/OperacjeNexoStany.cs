@@ -232,8 +232,8 @@ namespace i_ImpExl2nexo.ModelsStany
                             KodKreskowy = sKkreskowy,
                             WyszukujPo = sWyszukujPo,
                             JM = sJM,
-                            CenaMagazynowa = Convert.ToDecimal(decCena),
-                            WartoscMagazynowa = Convert.ToDecimal(decWartosc),
+                            CenaMagazynowa = decCena,
+                            WartoscMagazynowa = decWartosc,
                         });
 
                         dokumentyPW.Add(pw);
@@ -263,7 +263,6 @@ namespace i_ImpExl2nexo.ModelsStany
             //Ustaw Kody i dostawy do Towarów
 
             string temp = "";
-            int num = 0;
             int indeksKodu = 0;
             // The goods and the delivery codes of one warehouse are both sorted by symbol and then
             // paired by position. OrderBy is stable, so rows with equal symbols keep the same
@@ -300,7 +299,6 @@ namespace i_ImpExl2nexo.ModelsStany
                     temp = towar.Symbol;
                     indeksKodu++;
                 }
-                num++;
             }
 
 
@@ -313,7 +311,7 @@ namespace i_ImpExl2nexo.ModelsStany
 
                     // One receipt document is created per warehouse group, using the default
                     // internal-receipt configuration.
-                    using (var pw = ((IPrzychodyWewnetrzne)uchwyt.PodajObiektTypu<IPrzychodyWewnetrzne>()).Utworz(konfiguracja))
+                    using (var pw = uchwyt.PodajObiektTypu<IPrzychodyWewnetrzne>().Utworz(konfiguracja))
                     {
 
 
@@ -478,7 +476,7 @@ namespace i_ImpExl2nexo.ModelsStany
                                             Wynik = string.Format("{0}: wiersz {1} - ", "Dodawanie", item.Linia);
                                             pozycjaDokumentu = pw.Pozycje.DodajUslugeJednorazowa(towar.Nazwa, item.Stan, towar.JM);
 
-                                            if (Convert.ToDecimal(towar.CenaMagazynowa) != -1 && towar.CenaMagazynowa != 0)
+                                            if (towar.CenaMagazynowa != -1 && towar.CenaMagazynowa != 0)
                                             {
                                                 pozycjaDokumentu.Cena.NettoPrzedRabatem = towar.CenaMagazynowa;
                                             }
