@@ -262,7 +262,7 @@ namespace i_ImpExl2nexo.ModelsStany
             }
             //Ustaw Kody i dostawy do Towarów
 
-            string temp = "";
+            string ostatniSymbol = "";
             int indeksKodu = 0;
             // The goods and the delivery codes of one warehouse are both sorted by symbol and then
             // paired by position. OrderBy is stable, so rows with equal symbols keep the same
@@ -285,18 +285,18 @@ namespace i_ImpExl2nexo.ModelsStany
                     // For a repeated symbol, the code goes to the first Towar with that symbol.
                     // For rows A, A, B, the first A gets two codes, the second A gets none and is
                     // skipped by the Count > 0 filter, and B gets one.
-                    if (temp == null || temp != towar.Symbol)
+                    if (ostatniSymbol == null || ostatniSymbol != towar.Symbol)
                     {
 
                         towar.KodyDostawy.Add(kodydost[indeksKodu]);
 
                     }
                     else
-                    if (temp == towar.Symbol)
+                    if (ostatniSymbol == towar.Symbol)
                     {
                         dokPW.towary.Where(t => t.Symbol == towar.Symbol).Take(1).Single().KodyDostawy.Add(kodydost[indeksKodu]);
                     }
-                    temp = towar.Symbol;
+                    ostatniSymbol = towar.Symbol;
                     indeksKodu++;
                 }
             }
