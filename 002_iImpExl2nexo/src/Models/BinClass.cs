@@ -15,9 +15,9 @@ namespace i_ImpExl2nexo.Models
       {
         foreach (System.Reflection.PropertyInfo property in obj.GetType().GetProperties())
         {
-          string str = string.Format("{0}", property.GetValue(obj, (object[]) null));
-          if (!string.IsNullOrEmpty(str))
-            stringList.Add(str);
+          string wartosc = string.Format("{0}", property.GetValue(obj, null));
+          if (!string.IsNullOrEmpty(wartosc))
+            stringList.Add(wartosc);
         }
       }
       catch
