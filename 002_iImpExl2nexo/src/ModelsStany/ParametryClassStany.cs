@@ -49,20 +49,20 @@ namespace i_ImpExl2nexo.ModelsStany
         /// </summary>
         public static ParametryClassStany DajParametry()
         {
-            ParametryClassStany r1 = new ParametryClassStany();
+            ParametryClassStany P = new ParametryClassStany();
             try
             {
-                r1.SciezkaDoPliku = i_ImpExl2Nexo.Properties.Settings.Default.SciezkaDoPliku;
-                r1.ConnectionStringExcel = i_ImpExl2Nexo.Properties.Settings.Default.ConnectionStringExcel;
-                r1.WyszukajPoSymbolu = i_ImpExl2Nexo.Properties.Settings.Default.WyszykujPoSymbolu;
-                r1.WyszukujPoNazwie = i_ImpExl2Nexo.Properties.Settings.Default.WyszykujPoNazwie;
-                r1.NieZnalezioneDodawajJakoUj = i_ImpExl2Nexo.Properties.Settings.Default.NieZnalezioneDodawajJakoUj;
-                r1.WyszykujPoPodstawowymKodzieKreskowym = i_ImpExl2Nexo.Properties.Settings.Default.WyszykujPoPodstawowymKodzieKreskowym;
+                P.SciezkaDoPliku = i_ImpExl2Nexo.Properties.Settings.Default.SciezkaDoPliku;
+                P.ConnectionStringExcel = i_ImpExl2Nexo.Properties.Settings.Default.ConnectionStringExcel;
+                P.WyszukajPoSymbolu = i_ImpExl2Nexo.Properties.Settings.Default.WyszykujPoSymbolu;
+                P.WyszukujPoNazwie = i_ImpExl2Nexo.Properties.Settings.Default.WyszykujPoNazwie;
+                P.NieZnalezioneDodawajJakoUj = i_ImpExl2Nexo.Properties.Settings.Default.NieZnalezioneDodawajJakoUj;
+                P.WyszykujPoPodstawowymKodzieKreskowym = i_ImpExl2Nexo.Properties.Settings.Default.WyszykujPoPodstawowymKodzieKreskowym;
             }
             catch
             {
             }
-            return r1;
+            return P;
         }
     }
 }
