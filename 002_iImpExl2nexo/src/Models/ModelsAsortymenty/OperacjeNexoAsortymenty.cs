@@ -2279,69 +2279,69 @@ namespace i_ImpExl2nexo.Models.ModelsAsortymenty
                                 try
                                 {
                                     string[] result = lista_pozycji_cennikow[u].Split('|');
-                                    var skoxsu = sfera.PodajObiektTypu<InsERT.Moria.CennikiICeny.IPozycjeCennika>();
+                                    var pozycjeCennika = sfera.PodajObiektTypu<InsERT.Moria.CennikiICeny.IPozycjeCennika>();
                                     // The product's own position for the list is found by
                                     // comparing titles ignoring case, with underscores turned back
                                     // into spaces.
-                                    var ascascas = oTw.Dane.PozycjeCennika.Where(x => x.Cennik.Tytul.ToLower() == result[0].ToLower().Replace("_", " ")).FirstOrDefault();
+                                    var pozycjaCennika = oTw.Dane.PozycjeCennika.Where(x => x.Cennik.Tytul.ToLower() == result[0].ToLower().Replace("_", " ")).FirstOrDefault();
 
-                                    using (var skoxsuxcm = skoxsu.Znajdz(ascascas))
+                                    using (var pozycja = pozycjeCennika.Znajdz(pozycjaCennika))
                                     {
                                         try
                                         {
                                             if (!string.IsNullOrEmpty(result[1]))
                                             {
-                                                skoxsuxcm.Dane.WalutaCenyBazowej = ZnajdzWalute(result[1]);
+                                                pozycja.Dane.WalutaCenyBazowej = ZnajdzWalute(result[1]);
                                             }
                                             // Numbers here have their dots swapped for commas
                                             // before Convert.ToDecimal, so the same comma-decimal
                                             // culture is assumed.
                                             if (!string.IsNullOrEmpty(result[2]))
                                             {
-                                                skoxsuxcm.Dane.CenaKalkulacyjna = Convert.ToDecimal(result[2].Replace(".", ","));
+                                                pozycja.Dane.CenaKalkulacyjna = Convert.ToDecimal(result[2].Replace(".", ","));
                                             }
                                             if (!string.IsNullOrEmpty(result[3]))
                                             {
-                                                skoxsuxcm.Dane.SzacowanyKoszt = Convert.ToDecimal(result[3].Replace(".", ","));
+                                                pozycja.Dane.SzacowanyKoszt = Convert.ToDecimal(result[3].Replace(".", ","));
                                             }
                                             if (!string.IsNullOrEmpty(result[4]))
                                             {
-                                                skoxsuxcm.Dane.ParametrKalkulacyjny = Convert.ToDecimal(result[4].Replace(".", ","));
+                                                pozycja.Dane.ParametrKalkulacyjny = Convert.ToDecimal(result[4].Replace(".", ","));
                                             }
                                             if (!string.IsNullOrEmpty(result[5]))
                                             {
-                                                skoxsuxcm.Dane.ParametrKalkulacyjny = Convert.ToDecimal(result[5].Replace(".", ","));
+                                                pozycja.Dane.ParametrKalkulacyjny = Convert.ToDecimal(result[5].Replace(".", ","));
                                             }
                                             if (!string.IsNullOrEmpty(result[6]))
                                             {
-                                                skoxsuxcm.Dane.ParametrKalkulacyjny = Convert.ToDecimal(result[6].Replace(".", ","));
+                                                pozycja.Dane.ParametrKalkulacyjny = Convert.ToDecimal(result[6].Replace(".", ","));
                                             }
                                             if (!string.IsNullOrEmpty(result[7]))
                                             {
-                                                skoxsuxcm.Dane.CenaNetto = Convert.ToDecimal(result[7].Replace(".", ","));
+                                                pozycja.Dane.CenaNetto = Convert.ToDecimal(result[7].Replace(".", ","));
                                             }
                                             if (!string.IsNullOrEmpty(result[8]))
                                             {
-                                                skoxsuxcm.Dane.CenaBrutto = Convert.ToDecimal(result[8].Replace(".", ","));
+                                                pozycja.Dane.CenaBrutto = Convert.ToDecimal(result[8].Replace(".", ","));
                                             }
                                             if (!string.IsNullOrEmpty(result[9]))
                                             {
-                                                skoxsuxcm.Dane.RabatDomyslny = Convert.ToDecimal(result[9].Replace(".", ","));
+                                                pozycja.Dane.RabatDomyslny = Convert.ToDecimal(result[9].Replace(".", ","));
                                             }
 
                                             // Each price list position is saved on its own, before
                                             // the product itself. A failure is only appended to
                                             // sWynik and does not stop the product save below.
-                                            if (!skoxsuxcm.Zapisz())
+                                            if (!pozycja.Zapisz())
                                             {
-                                                Rozszerzenia.WypiszBledy(skoxsuxcm);
+                                                Rozszerzenia.WypiszBledy(pozycja);
 
                                                 sWynik += " Nie zaktualizowano cennika. Błąd:\n" + Rozszerzenia.getBledy();
                                             }
                                         }
                                         catch (Exception ex)
                                         {
-                                            sWynik += "\nBłąd akrualizacji cennika: " + ascascas.Cennik.Tytul + "\n" + ex.Message;
+                                            sWynik += "\nBłąd akrualizacji cennika: " + pozycjaCennika.Cennik.Tytul + "\n" + ex.Message;
                                         }
                                     }
                                 }
