@@ -232,8 +232,8 @@ namespace i_ImpExl2nexo.ModelsStany
                             KodKreskowy = sKkreskowy,
                             WyszukujPo = sWyszukujPo,
                             JM = sJM,
-                            CenaMagazynowa = Convert.ToDecimal(decCena),
-                            WartoscMagazynowa = Convert.ToDecimal(decWartosc),
+                            CenaMagazynowa = decCena,
+                            WartoscMagazynowa = decWartosc,
                         });
 
                         dokumentyPW.Add(pw);
@@ -262,8 +262,7 @@ namespace i_ImpExl2nexo.ModelsStany
             }
             //Ustaw Kody i dostawy do Towarów
 
-            string temp = "";
-            int num = 0;
+            string ostatniSymbol = "";
             int indeksKodu = 0;
             // The goods and the delivery codes of one warehouse are both sorted by symbol and then
             // paired by position. OrderBy is stable, so rows with equal symbols keep the same
@@ -286,21 +285,20 @@ namespace i_ImpExl2nexo.ModelsStany
                     // For a repeated symbol, the code goes to the first Towar with that symbol.
                     // For rows A, A, B, the first A gets two codes, the second A gets none and is
                     // skipped by the Count > 0 filter, and B gets one.
-                    if (temp == null || temp != towar.Symbol)
+                    if (ostatniSymbol == null || ostatniSymbol != towar.Symbol)
                     {
 
                         towar.KodyDostawy.Add(kodydost[indeksKodu]);
 
                     }
                     else
-                    if (temp == towar.Symbol)
+                    if (ostatniSymbol == towar.Symbol)
                     {
                         dokPW.towary.Where(t => t.Symbol == towar.Symbol).Take(1).Single().KodyDostawy.Add(kodydost[indeksKodu]);
                     }
-                    temp = towar.Symbol;
+                    ostatniSymbol = towar.Symbol;
                     indeksKodu++;
                 }
-                num++;
             }
 
 
@@ -313,7 +311,7 @@ namespace i_ImpExl2nexo.ModelsStany
 
                     // One receipt document is created per warehouse group, using the default
                     // internal-receipt configuration.
-                    using (var pw = ((IPrzychodyWewnetrzne)uchwyt.PodajObiektTypu<IPrzychodyWewnetrzne>()).Utworz(konfiguracja))
+                    using (var pw = uchwyt.PodajObiektTypu<IPrzychodyWewnetrzne>().Utworz(konfiguracja))
                     {
 
 
@@ -478,7 +476,7 @@ namespace i_ImpExl2nexo.ModelsStany
                                             Wynik = string.Format("{0}: wiersz {1} - ", "Dodawanie", item.Linia);
                                             pozycjaDokumentu = pw.Pozycje.DodajUslugeJednorazowa(towar.Nazwa, item.Stan, towar.JM);
 
-                                            if (Convert.ToDecimal(towar.CenaMagazynowa) != -1 && towar.CenaMagazynowa != 0)
+                                            if (towar.CenaMagazynowa != -1 && towar.CenaMagazynowa != 0)
                                             {
                                                 pozycjaDokumentu.Cena.NettoPrzedRabatem = towar.CenaMagazynowa;
                                             }
